@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Fires one bullet from the magic tile to each eligible tile of the lightning tile's colour, turns
+/// each target into a special piece, then hands them all to the cascade.
+/// </summary>
+public class CombineMagicXLightning
+{
+	public static void Active(MapController mapController, Tile MagicTile, Tile LightningTile)
+	{
+		// The list is taken before the magic tile is executed, so it reflects the board as it
+		// stands at the swap.
+		List<Tile> coloredTiles = CombineMagicXLightning.GetElegibleTileList(mapController, LightningTile.tileData.tileColor);
+		mapController.ExecuteTile(MagicTile, MagicTile.grid, true, true);
+		float num = 0f;
+		// Starts one step below zero so the first launch gets a delay of 0, then each later launch
+		// is 0.05 s after the previous.
+		float num2 = -0.05f;
+		for (int i = 0; i < coloredTiles.Count; i++)
+		{
+			Tile targetTile = coloredTiles[i];
+			if (!targetTile.isMoving && !targetTile.isOnClearingProcess)
+			{
+				num2 += 0.05f;
+				float num3 = num2;
+				float effTime = 1.5f;
+				// A tile converts 0.3 s after its bullet lands: for the third launch, 0.1 + 1.5 +
+				// 0.3 = 1.9 s.
+				num3 += effTime;
+				Vector3 rootPostion = MagicTile.transform.position + new Vector3(0f, 0f, -1f);
+				Vector3 vector = targetTile.transform.position + new Vector3(0f, 0f, -1f);
+				LeanTween.delayedCall(num2, delegate()
+				{
+					AudioController.PlaySFX("sfx_throw");
+					GameObject bundleEffect = ObjectManager.Instance.GetBundleEffect("magicBullet");
+					// Aims at the tile's position when the bullet is fired, kept at the launch
+					// depth.
+					Vector3 b = new Vector3(targetTile.transform.position.x, targetTile.transform.position.y, rootPostion.z);
+					Vector3 b2 = new Vector3(0f, 0f, -1f);
+					bundleEffect.transform.position = rootPostion + b2;
+					TrailingBullet component = bundleEffect.GetComponent<TrailingBullet>();
+					component.SetSpriteVisible(true);
+					component.SetParticleEmit(true);
+					component.SetTrailEmit(true);
+					float num4 = b.x - rootPostion.x;
+					float num5 = b.y - rootPostion.y;
+					float num6 = UnityEngine.Random.Range(-4f, 4f);
+					float num7 = UnityEngine.Random.Range(-4f, 4f);
+					// The control point lies past the target by 30% of the launch-to-target
+					// offset, plus up to 4 units of random jitter, and is clamped to ±4.2 by ±5.5
+					// so the arc stays within that range.
+					float x = b.x + num4 * 0.3f + num6;
+					float y = b.y + num5 * 0.3f + num7;
+					float num8 = 4.2f;
+					float num9 = 5.5f;
+					if (x > num8)
+					{
+						x = num8;
+					}
+					if (x < -num8)
+					{
+						x = -num8;
+					}
+					if (y > num9)
+					{
+						y = num9;
+					}
+					if (y < -num9)
+					{
+						y = -num9;
+					}
+					Vector3 vector2 = new Vector3(x, y, rootPostion.z);
+					// The end points are doubled because the spline uses its first and last
+					// entries only as control points.
+					Vector3[] path = new Vector3[]
+					{
+						rootPostion,
+						rootPostion,
+						vector2,
+						b,
+						b
+					};
+					LeanTween.moveSpline(bundleEffect.gameObject, path, effTime).setOnComplete(delegate()
+					{
+						component.SetSpriteVisible(false);
+						component.SetParticleEmit(false);
+						component.SetTrailEmit(false);
+						// The pooled effect is returned 1.5 s after the bullet hides, giving
+						// particles and trail time to fade.
+						LeanTween.delayedCall(1.5f, delegate()
+						{
+							ObjectManager.Instance.ReturnBundleEffect(bundleEffect);
+							component.SetSpriteVisible(true);
+						});
+					});
+				});
+				num3 += 0.3f;
+				LeanTween.delayedCall(num3, delegate()
+				{
+					targetTile.SetTileProperties((UnityEngine.Random.Range(0, 2) != 0) ? TileData.TileType.SPECIAL4 : TileData.TileType.SPECIAL3, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);
+					AudioController.PlaySFX("sfx_makeprop");
+				});
+				if (num3 > num)
+				{
+					num = num3;
+				}
+			}
+		}
+		// Held until the last conversion; the count must be released in the delayed callback or
+		// play stays blocked.
+		GameplayController.instance.gameInterceptorCount++;
+		LeanTween.delayedCall(num, delegate()
+		{
+			GameplayController.instance.SetExecutionDelay(0.03f);
+			GameplayController.instance.gameInterceptorCount--;
+			mapController.tileManager.cascadingTiles.Add(LightningTile);
+			// Skipped tiles are still added, as the whole list is passed.
+			mapController.tileManager.cascadingTiles.AddRange(coloredTiles);
+		});
+	}
+
+	public static List<Tile> GetElegibleTileList(MapController mapController, TileData.TileColor gemColor)
+	{
+		List<Tile> list = new List<Tile>();
+		for (int i = 0; i < mapController.GridList.Count; i++)
+		{
+			Grid grid = mapController.GridList[i];
+			if (grid.isGemProtect)
+			{
+				continue;
+			}
+
+			Tile tile = grid.GetTile();
+			if (tile != null && tile.isColored && tile.tileData.tileColor == gemColor && tile.tileData.tileType == TileData.TileType.NORMAL_GEM)
+			{
+				list.Add(tile);
+			}
+		}
+
+		// Trims to at most six tiles, removing random ones so the survivors are a random pick.
+		while (6 < list.Count)
+		{
+			list.RemoveAt(UnityEngine.Random.Range(0, list.Count));
+		}
+
+		return list;
+	}
+}
