@@ -127,7 +127,7 @@ public class CombineMagicXBomb{
             mapController.tileManager.cascadingTiles.Add(BombTile);
             mapController.tileManager.cascadingTiles.AddRange(coloredTiles);
 
-            mapController.ExecuteTile(MagicTile, MagicTile.grid, lockExecution: true);
+            mapController.ExecuteTile(MagicTile, MagicTile.grid, ignoreEffect: true);
         });
     }
 

@@ -99,7 +99,7 @@ public class CombineMagicXLightning
 				num3 += 0.3f;
 				LeanTween.delayedCall(num3, delegate()
 				{
-					targetTile.SetTileProperties((UnityEngine.Random.Range(0, 2) != 0) ? TileData.TileType.SPECIAL4 : TileData.TileType.SPECIAL3, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);
+					targetTile.SetTileProperties((UnityEngine.Random.Range(0, 2) != 0) ? TileData.TileType.LIGHTNING_GEM_HORIZONTAL : TileData.TileType.LIGHTNING_GEM_VERTICAL, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);
 					AudioController.PlaySFX("sfx_makeprop");
 				});
 				if (num3 > num)

@@ -46,6 +46,7 @@ public static class GameConsts
     public static readonly float SQRT2 = Mathf.Sqrt(2);
 
     public const float SPEED_SWAP_TILE = 0.19f;
+    public const float SWAP_DURATION = SPEED_SWAP_TILE;
     /// <summary>
     /// CommonEffects hard-codes 0.1, 0.2 and 0.05 rather than reading these. Changing these values
     /// alone leaves those effects unchanged.

@@ -2,6 +2,8 @@ using UnityEngine;
 
 [System.Serializable]
 public class GameManager {
+    public enum GameModes { NORMAL = 0, ARCADE = 1, TUTORIAL } // NORMAL is challenge
+    public enum LimitTypes { TIME = 0, MOVE = 1 }
 
     private GameManager() {
         GameMode = 0;

@@ -12,6 +12,7 @@ public class GameplayController : MonoBehaviour {
 	public ObjectiveManager				objectiveManager;
 	public HUDController				hudController;
 
+	public enum PointType { MATCH_2, MATCH_3, MATCH_4, CROSS_2 }
 	public enum GemSpawnerType {
 		GRAVITY,
 	}

@@ -405,7 +405,7 @@ public class Grid : MonoBehaviour {
 		return animated;
 	}
 
-	public float MoveTileToCenter(float time=0.19f, Tile.MoveFinishType finishType = Tile.MoveFinishType.NONE) {
+	public float MoveTileToCenter(float time=0.19f, Tile.MoveFinishType finishType = Tile.MoveFinishType.NO_ACTION) {
 		Tile tile = GetTile ();
 		if (tile == null) {
 			return 0f;

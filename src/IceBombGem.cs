@@ -63,7 +63,7 @@ public class IceBombGem {
 			// get frosted, and stone pieces are skipped.
 			for(int i = 1; i < 10; i++) {
 				Grid g = grid.GetGridInDir((Grid.Direction)i);
-				if(g != null && g.gridData.gridType != GridData.GridType.NULL_GRID && g.gridData.gridModType == GridData.GridModType.NONE) {
+				if(g != null && g.gridData.gridType != GridData.GridType.NULL_GRID && g.gridData.gridModType == GridData.GridModType.NO_GRIDMOD) {
 					if(g.GetTile() != null && g.GetTile().tileData.tileType == TileData.TileType.STONE) {
 						continue;
 					}

@@ -29,7 +29,7 @@ public class InputControlMatch3 : IGameInputControl
 
     public void UpdateInput (Vector2 pos, GameObject obj, GameEnum.InputState inState)
     {
-        if (inState == GameEnum.InputState.DOWN) {
+        if (inState == GameEnum.InputState.BEGIN) {
             Grid gridCell = obj.GetComponent<Grid> ();
             if (gridCell != null) {
                 if(selectedGrid != null) {

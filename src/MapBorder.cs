@@ -169,7 +169,7 @@ public class MapBorder : MonoBehaviour
 		// NORMAL cells get an outer corner where both sides and the diagonal between them are
 		// empty. Other cells get an inner "_rev" corner wherever two adjacent sides have
 		// neighbours. Corners use z -0.05 so they never share a depth with the edges at z 0.
-		if(g.gridData.gridType == GridData.GridType.NORMAL)
+		if(g.gridData.gridType == GridData.GridType.NORMAL_GRID)
 		{
 			//outer corners
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))

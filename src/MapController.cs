@@ -65,8 +65,8 @@ public class MapController : MonoBehaviour
             if (resetGrid)
             {
                 cGrid.SetGridType(GridData.GridType.NORMAL_GRID);
-                cGrid.SetGridMod(GridData.GridModType.NO_GRIDMOD);
-                cGrid.SetGridPassiveMod(GridData.GridPassiveModType.NO_PASSIVE_GRIDMOD);
+                cGrid.SetGridMod(GridData.GridModType.NO_GRIDMOD, 0);
+                cGrid.SetGridPassiveMod(GridData.GridPassiveModType.NO_PASSIVE_GRIDMOD, 0);
             }
 
             if (resetTile)
@@ -76,7 +76,7 @@ public class MapController : MonoBehaviour
                 {
                     // Tweens are cancelled before the tile goes back to the pool, so a running
                     // tween cannot move a reused tile.
-                    LeanTween.cancelAll(oTile.gameObject);
+                    LeanTween.cancel(oTile.gameObject);
                     ObjectManager.Instance.ReturnTileToPool(oTile);
                 }
                 cGrid.SetTile(null);
@@ -129,7 +129,7 @@ public class MapController : MonoBehaviour
         // with a different limit type.
         tileManager.randomTileType.Clear();
 
-        if (data.GetLimitType() == (int)GameManager.LimitType.TIME)
+        if (data.GetLimitType() == (int)GameManager.LimitTypes.TIME)
         {
             tileManager.randomTileType.Add(TileData.TileType.TIME_GEM);
         }
@@ -662,7 +662,7 @@ public class MapController : MonoBehaviour
         bool delayBonus = false;
         int limit = 0;
 
-        if (GameManager.Instance.GetLimitType() == (int)GameManager.LimitType.TIME)
+        if (GameManager.Instance.GetLimitType() == (int)GameManager.LimitTypes.TIME)
         {
             // In time mode, each bonus costs 5 seconds: 23 seconds left gives 4 bonus tiles. In
             // move mode, each remaining move gives one.
@@ -718,7 +718,7 @@ public class MapController : MonoBehaviour
                     LeanTween.delayedCall(additionalDelay, () =>
                     {
                         bonusSpawnPos.PlayFromFrame("bonus_time_click", 0);
-                        GameManager.Instance.ReduceLimit(GameManager.Instance.GetLimitType() == (int)GameManager.LimitType.TIME ? 5 : 1);
+                        GameManager.Instance.ReduceLimit(GameManager.Instance.GetLimitType() == (int)GameManager.LimitTypes.TIME ? 5 : 1);
                         GameObject bullet = ObjectManager.Instance.GetBundleEffect("bonusBullet");
                         // The pooled bullet is moved while inactive, so it is enabled already at
                         // the start point.
@@ -789,7 +789,7 @@ public class MapController : MonoBehaviour
         GameplayController.instance.isGameFreezed = true;
         AudioController.PlaySFX("sfx_noclr");
 
-        float totalDuration = noMoreMoveBottle.ShowBottle();
+        float totalDuration = noMoreMoveBottle.ShowBottle(0);
         totalDuration += noMoreMoveBottle.OpenCap(totalDuration);
         totalDuration += noMoreMoveBottle.HideBottle(totalDuration + 1);
 

@@ -445,7 +445,7 @@ public class MapEditorController : MonoBehaviour
         mapEditorUI.textMaxGemType.Text = data.GetMaxGemType().ToString();
 
         // Arguments
-        if (mapEditorUI.GetGameMode() == (int)GameManager.GameMode.NORMAL)
+        if (mapEditorUI.GetGameMode() == (int)GameManager.GameModes.NORMAL)
         {
             // Relies on ObjectiveType's numeric values matching the selector order that
             // GetSubObjective maps back (0 backplane, 1 treasure, 2 ordering).

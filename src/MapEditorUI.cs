@@ -133,7 +133,7 @@ public class MapEditorUI : MonoBehaviour
         Objective subobjData = new Objective();
         // Non-normal modes always get OT_Arcade with no arguments. An objective index above 2
         // leaves the objective as constructed.
-        if (GetGameMode() == (int)GameManager.GameMode.NORMAL)
+        if (GetGameMode() == (int)GameManager.GameModes.NORMAL)
         {
             if (GetObjectiveType() == 0)
             {

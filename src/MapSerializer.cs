@@ -69,6 +69,9 @@ public class MapSerializer
         finalStr[1] = gridSettingStr;
         finalStr[2] = gemSettingStr;
         finalStr[3] = objStr;
+        string path = MAP_DATA_OUTPUT_DIR + filename + ".txt";
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+        System.IO.File.WriteAllLines(path, finalStr);
     }
 
     /// <summary>

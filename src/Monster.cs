@@ -75,7 +75,7 @@ public class Monster {
         while (targetGrid == null && counter < 50) {
             counter++;
             Grid temp = grid.mapController.GridList[Random.Range(0, grid.mapController.GridList.Count)];
-            if (temp.gridData.gridType == GridData.GridType.NORMAL && temp.gridData.gridModType == GridData.GridModType.NONE && temp.GetTile() != null && temp.GetTile().isColored) {
+            if (temp.gridData.gridType == GridData.GridType.NORMAL_GRID && temp.gridData.gridModType == GridData.GridModType.NO_GRIDMOD && temp.GetTile() != null && temp.GetTile().isColored) {
                 targetGrid = temp;
                 break;
             }

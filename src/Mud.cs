@@ -65,8 +65,8 @@ public class Mud {
 		for(int i = 0; i < GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING.Count; ++i) {
 			var val = GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING[i];
 			Grid candidate = grid.GetGridInDir(val);
-			if(candidate != null &&  candidate.gridData.gridType == GridData.GridType.NORMAL 
-				&& candidate.gridData.gridModType == GridData.GridModType.NONE) {
+			if(candidate != null &&  candidate.gridData.gridType == GridData.GridType.NORMAL_GRID 
+				&& candidate.gridData.gridModType == GridData.GridModType.NO_GRIDMOD) {
 				
 				Tile candidateTile = candidate.GetTile();
 				if (candidateTile != null && candidateTile.isColored) {

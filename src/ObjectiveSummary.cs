@@ -31,7 +31,7 @@ public class ObjectiveSummary : MonoBehaviour {
 
 		// Set limitation
 		System.Text.StringBuilder sb = new System.Text.StringBuilder("Complete goals in ");
-		if (GameManager.Instance.GetLimitType() == GameManager.LimitType.LT_TIME) {
+		if (GameManager.Instance.GetLimitType() == (int)GameManager.LimitTypes.TIME) {
 			sb.Append(GameManager.Instance.TimeRemain).Append(" seconds.");
 		}
 		else {

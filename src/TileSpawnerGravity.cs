@@ -389,7 +389,7 @@ public class TileSpawnerGravity : ITileSpawner {
             Grid grid = mapController.GridList[idx];
             TileData tileData = mapController.mapData.PredefinedGems[idx];
             if(grid.isGemContainer) {
-                if(tileData.tileType!=TileData.TileType.EMPTY) {
+                if(tileData.tileType!=TileData.TileType.NOT_REAL) {
                     if(tileData.tileType!=TileData.TileType.NO_INIT_GEM_SLOT) {
                         Tile newTile = ObjectManager.Instance.GetTile();
                         newTile.transform.SetParent(grid.transform, false);

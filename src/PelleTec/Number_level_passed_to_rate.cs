@@ -1,0 +1,6 @@
+namespace PelleTec {
+    [System.Serializable]
+    public class Number_level_passed_to_rate
+    {
+    }
+}

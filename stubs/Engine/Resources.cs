@@ -1,0 +1,34 @@
+// Stand-in for Unity's Resources and TextAsset: text files under Resources/ beside the program.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public string text { get; private set; }
+
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { this.text = text ?? ""; }
+
+		public override string ToString() => text;
+	}
+
+	public static class Resources
+	{
+		/// <summary>Reads Resources/path.txt as a TextAsset; null when it is missing or another type is asked for.</summary>
+		public static Object Load(string path, Type type)
+		{
+			if (type != null && !type.IsAssignableFrom(typeof(TextAsset)))
+				return null;
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+			if (!File.Exists(file))
+				return null;
+			return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+		}
+
+		public static Object Load(string path) => Load(path, typeof(Object));
+
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+	}
+}
