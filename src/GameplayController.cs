@@ -250,7 +250,7 @@ public class GameplayController : MonoBehaviour {
 			dropDiagonalFlag = true;
 		}
 		if(!mapController.isProcessing) {
-			mapController.StartProcessingPhase(false);
+			mapController.StartProcessingPhase();
 		}
 	}
 

@@ -444,11 +444,6 @@ public class Grid : MonoBehaviour {
 							});
 						});
 
-					// FinishMoving runs both on arrival and again 0.46s later. Its list removals
-					// check Contains first, so repeat runs leave the lists intact.
-					LeanTween.delayedCall (0.46f, () => {
-						FinishMoving ();
-					});
 					FinishMoving ();
 				});
 			
