@@ -115,7 +115,7 @@ public class GameplayController : MonoBehaviour {
 
 		float scoreFull = 0;
 
-		if(GameManager.Instance.LimitType == 0) {
+		if(mapController.mapData.GetLimitType() == 0) {
 			GameManager.Instance.TimeRemain = mapController.mapData.GetLimitCount();
 			scoreFull = GameManager.Instance.TimeRemain * 15;
 		} else {
@@ -130,8 +130,6 @@ public class GameplayController : MonoBehaviour {
 
 		InitObjectives();
 
-		// This runs after the star thresholds, so they were computed with the limit type
-		// GameManager held before this line.
 		GameManager.Instance.LimitType = mapController.mapData.GetLimitType();
 
 		// Each recorded failure on this level adds 5 seconds or 1 move, capped at 5 failures. For
