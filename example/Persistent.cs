@@ -113,15 +113,15 @@ public static class Persistent
 		PopupTutorial tutorial = Make.Add<PopupTutorial>("Tutorial", root, false);
 		tutorial.tutorialImage = Make.Sprite("TutorialImage", tutorial.transform);
 		tutorial.tutorialDatabase = tutorial.gameObject.AddComponent<TutorialDatabase>();
-		// Challenge 1 (world 1, level 1): a tap anywhere on the board closes it.
+		// Challenge 1 (world 1, level 1): the swap it shows, (4,1) down to (4,0), lines up the map's three reds and closes it.
 		tutorial.tutorialDatabase.tutorialDataChallenge.Add(new TutorialData
 		{
 			world = 1,
 			level = 1,
-			finishTriggerType = TutorialData.FinishTriggerType.TAP,
+			finishTriggerType = TutorialData.FinishTriggerType.SWAP,
 			imageName = "tutorial_match3",
 			imagePosition = new Vector3(0, 4, 0),
-			showGridData = new System.Collections.Generic.List<Vector2>(),
+			showGridData = new System.Collections.Generic.List<Vector2> { new Vector2(4, 1), new Vector2(4, 0) },
 			disableGridData = new System.Collections.Generic.List<Vector2>(),
 		});
 		m.popupTutorial = tutorial;

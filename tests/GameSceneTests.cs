@@ -70,6 +70,8 @@ public class GameSceneTests
 	static void PlainBoard()
 	{
 		StartPlaying("Challenge 1");
+		Host.Do("swipe 4 1 down");	// the swap the tutorial asks for closes it
+		Settle();
 		Paint();
 	}
 
@@ -572,9 +574,9 @@ public class GameSceneTests
 		StartPlaying("Challenge 1");
 		Assert.Contains("-- popup Tutorial Tutorial: TutorialImage=[tutorial_match3]", Screen());
 		int moves = Status.MoveRemain;
-		Paint();
-		Put(2, 7, PURPLE); Put(3, 7, PURPLE); Put(4, 8, PURPLE);
-		Host.Do("swipe 4 8 down");
+		Host.Do("tap 0 5");
+		Assert.True(Messages.IsShowingPopup());
+		Host.Do("swipe 4 1 down");
 		Settle();
 		Assert.False(Messages.IsShowingPopup());
 		Assert.Equal(moves - 1, Status.MoveRemain);
