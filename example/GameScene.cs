@@ -106,8 +106,8 @@ public static class GameScene
 		Transform top = Make.Obj("Top", hud.transform, new Vector3(0, 12, 0)).transform;
 		hud.topAttacher = top.gameObject;
 		hud.textLevelArcade = Make.Text("TextLevelArcade", top);
-		hud.textLevelChallenge = Make.Text("TextLevelChallenge", top);
 		hud.limitObject = Make.Obj("LimitObject", top, new Vector3(-4, 0, 0));
+		hud.textLevelChallenge = Make.Text("TextLevelChallenge", hud.limitObject.transform);	// shown with the limit, in challenge only
 		hud.limitTypeDisplay = Make.Sprite("LimitType", hud.limitObject.transform, "move-text");
 		hud.textLimit = Make.Text("TextLimit", hud.limitObject.transform);
 		hud.textPoint = Make.Text("TextPoint", top, "0");

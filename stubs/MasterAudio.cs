@@ -6,7 +6,6 @@ namespace DarkTonic.MasterAudio
 {
 	public class GroupBus
 	{
-		public string busName = "";
 		public float volume = 1;
 	}
 
@@ -19,11 +18,6 @@ namespace DarkTonic.MasterAudio
 		public float BusVolume;
 		public float MasterVolume;
 		public bool IsPlaying = true;
-
-		public float Volume
-		{
-			get { return VolumePercentage * BusVolume * MasterVolume; }
-		}
 	}
 
 	public static class MasterAudio
@@ -44,7 +38,7 @@ namespace DarkTonic.MasterAudio
 			GroupBus bus;
 			if (!buses.TryGetValue(busName, out bus))
 			{
-				bus = new GroupBus { busName = busName };
+				bus = new GroupBus();
 				buses[busName] = bus;
 			}
 			return bus;

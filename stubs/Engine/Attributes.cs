@@ -13,8 +13,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -25,14 +24,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
-
-	/// <summary>The component types this one needs on its object.</summary>
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
-	public class RequireComponent : Attribute
-	{
-		public readonly Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
-	}
 }

@@ -42,14 +42,8 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public Component GetComponent(string type) => owner.GetComponent(type);
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
-		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) => owner.GetComponentInChildren(type, includeInactive);
+		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
 	}
 
 	public class Behaviour : Component
@@ -69,8 +63,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled => isEnabled && owner != null && owner.activeInHierarchy;
-
 		internal override bool IsEnabled => isEnabled;
 	}
 
@@ -78,9 +70,5 @@ namespace UnityEngine
 	{
 		/// <summary>Runs routine at once up to its first yield, then each frame after Update.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, routine, null);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, null, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null, null);
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Out.WriteLine(Text(message));
-		public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + Text(message));
 		public static void LogError(object message) => Console.Out.WriteLine("Error: " + Text(message));
 
 		static string Text(object message) => message == null ? "Null" : message.ToString();

@@ -27,7 +27,6 @@ namespace UnityEngine
 		static readonly List<AsyncOperation> asyncLoads = new List<AsyncOperation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> endOfFrame = new List<Object>();
-		static readonly List<KeyValuePair<double, Object>> timedDestroys = new List<KeyValuePair<double, Object>>();
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 		static string pendingLoad;
 		static double fixedTime;
@@ -53,8 +52,6 @@ namespace UnityEngine
 				sceneNames.Add(name);
 			builders[name] = build;
 		}
-
-		internal static string SceneName(int index) => index >= 0 && index < sceneNames.Count ? sceneNames[index] : "#" + index;
 
 		/// <summary>
 		/// Loads at once: destroys every root not kept by DontDestroyOnLoad, runs the builder, wakes the new objects
@@ -214,7 +211,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			asyncLoads.Clear();
 			endOfFrame.Clear();
-			timedDestroys.Clear();
 			pendingLoad = null;
 			CurrentScene = null;
 			CurrentSceneIndex = -1;
@@ -356,22 +352,14 @@ namespace UnityEngine
 		}
 
 		// ---- destroying ----
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
-			if (delay > 0)
-				timedDestroys.Add(new KeyValuePair<double, Object>(Time.now + delay, obj));
-			else if (!endOfFrame.Contains(obj))
+			if (!endOfFrame.Contains(obj))
 				endOfFrame.Add(obj);
 		}
 
 		static void ProcessDestroys()
 		{
-			for (int i = timedDestroys.Count - 1; i >= 0; i--)
-				if (timedDestroys[i].Key <= Time.now + 1e-7)
-				{
-					endOfFrame.Add(timedDestroys[i].Value);
-					timedDestroys.RemoveAt(i);
-				}
 			while (endOfFrame.Count > 0)
 			{
 				Object[] due = endOfFrame.ToArray();
@@ -460,18 +448,11 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine which, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines)
-				if (ReferenceEquals(co.owner, owner) && ((which == null && routine == null) || ReferenceEquals(co, which) || ReferenceEquals(co.routine, routine)))
-					co.done = true;
 		}
 
 		/// <summary>Runs the routine up to its next yield; a yielded IEnumerator runs nested.</summary>
@@ -508,8 +489,6 @@ namespace UnityEngine
 				}
 				co.waitFor = yielded;
 				co.resumeFrame = FrameCount + 1;
-				if (yielded is WaitForSeconds wait)
-					co.resumeTime = Time.now + wait.seconds;
 				break;
 			}
 		}
@@ -520,12 +499,8 @@ namespace UnityEngine
 			{
 				case AsyncOperation op:
 					return op.isDone;
-				case WaitForSeconds _:
-					return Time.now >= co.resumeTime - 1e-7;
 				case Coroutine other:
 					return other.done;
-				case CustomYieldInstruction custom:
-					return !custom.keepWaiting;
 				default:
 					return FrameCount >= co.resumeFrame;
 			}

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -48,8 +46,6 @@ namespace UnityEngine
 			active = value;
 			Engine.Refresh(this);
 		}
-
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		// ---- components ----
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -87,14 +83,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -104,96 +92,28 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type) => GetComponentsInChildren(type, true, false);
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default;
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
-			foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive, true))
-				list.Add((T)(object)c);
+			Collect(this, includeInactive, list);
 			return list.ToArray();
 		}
 
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			Component[] all = GetComponentsInChildren(type, includeInactive, true);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		internal Component[] GetComponentsInChildren(Type type, bool includeInactive, bool recurse)
-		{
-			List<Component> list = new List<Component>();
-			Collect(this, type, includeInactive, recurse, list);
-			return list.ToArray();
-		}
-
-		static void Collect(GameObject go, Type type, bool includeInactive, bool recurse, List<Component> list)
+		static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
 		{
 			if (go.destroyed || (!includeInactive && !go.activeInHierarchy))
 				return;
 			foreach (Component c in go.components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					list.Add(c);
-			if (recurse)
-				foreach (Transform child in go.transform.children)
-					Collect(child.gameObject, type, includeInactive, true, list);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.gameObject.activeInHierarchy)
-				{
-					T found = t.gameObject.GetComponent<T>();
-					if (found != null)
-						return found;
-				}
-			return default;
-		}
-
-		// ---- finding ----
-		/// <summary>An active object by name, or by a path of names separated by '/'.</summary>
-		public static GameObject Find(string name)
-		{
-			string[] parts = name.Trim('/').Split('/');
-			foreach (GameObject go in Engine.LiveObjects())
-			{
-				if (go.name != parts[parts.Length - 1] || !go.activeInHierarchy)
-					continue;
-				Transform t = go.transform;
-				int i = parts.Length - 1;
-				while (i > 0 && t.parent != null && t.parent.name == parts[i - 1])
-				{
-					t = t.parent;
-					i--;
-				}
-				if (i == 0 && (!name.StartsWith("/") || t.parent == null))
-					return go;
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.LiveObjects())
-				if (go.tag == tag && go.activeInHierarchy)
-					list.Add(go);
-			return list.ToArray();
+				if (c is T t && !c.destroyed)
+					list.Add(t);
+			foreach (Transform child in go.transform.children)
+				Collect(child.gameObject, includeInactive, list);
 		}
 	}
 }

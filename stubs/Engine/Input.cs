@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 	}
 
@@ -41,7 +40,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		static bool mouseHeld, mouseHeldBefore;
 		static Touch[] currentTouches = new Touch[0];
 
@@ -51,7 +49,7 @@ namespace UnityEngine
 
 		// Host setters.
 
-		/// <summary>A press and release of the key: GetKeyDown and GetKey are true in the next frame, GetKeyUp in the one after.</summary>
+		/// <summary>A press and release of the key: GetKeyDown is true in the next frame.</summary>
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
 		/// <summary>Moves the mouse and sets whether its left button (0) is held, until set again.</summary>
@@ -68,7 +66,6 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			keysDown.Clear();
-			keysUp.Clear();
 			mouseHeld = mouseHeldBefore = false;
 			mousePosition = Vector3.zero;
 			currentTouches = new Touch[0];
@@ -76,8 +73,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			keysUp = keysDown;
-			keysDown = new HashSet<KeyCode>();
+			keysDown.Clear();
 			mouseHeldBefore = mouseHeld;
 			currentTouches = new Touch[0];
 		}
@@ -85,8 +81,6 @@ namespace UnityEngine
 		// Game-facing queries.
 
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-		public static bool GetKey(KeyCode key) => keysDown.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
 		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !mouseHeldBefore;

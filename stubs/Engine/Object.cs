@@ -18,8 +18,6 @@ namespace UnityEngine
 			set => objectName = value;
 		}
 
-		public int GetInstanceID() => id;
-
 		/// <summary>A field-by-field copy of a plain object (an asset such as a Sprite), named "(Clone)".</summary>
 		internal Object ShallowCopy()
 		{
@@ -28,8 +26,6 @@ namespace UnityEngine
 			copy.objectName = objectName + "(Clone)";
 			return copy;
 		}
-
-		public static implicit operator bool(Object o) => !IsNull(o);
 
 		static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
@@ -49,29 +45,15 @@ namespace UnityEngine
 		public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-			Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-			Cloner.Instantiate(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-			Cloner.Instantiate(original, parent, true, position, rotation);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-			(T)Instantiate((Object)original, parent, instantiateInWorldSpace);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-			(T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-			(T)Instantiate((Object)original, position, rotation, parent);
 
 		// ---- Destroy ----
-		/// <summary>Destroys at the end of the frame (or after t seconds).</summary>
-		public static void Destroy(Object obj, float t = 0f)
+		/// <summary>Destroys at the end of the frame.</summary>
+		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj))
-				Engine.ScheduleDestroy(obj, t);
+				Engine.ScheduleDestroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -101,15 +83,6 @@ namespace UnityEngine
 		{
 			foreach (Object o in Engine.FindActive(typeof(T)))
 				return (T)o;
-			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.FindActive(type)).ToArray();
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in Engine.FindActive(type))
-				return o;
 			return null;
 		}
 	}

@@ -10,35 +10,12 @@ namespace UnityEngine
 
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
-		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-		/// <summary>The index of a built-in layer name, or -1.</summary>
-		public static int NameToLayer(string name) => Array.IndexOf(builtIn, name ?? "");
-
-		public static int GetMask(params string[] names)
-		{
-			int mask = 0;
-			foreach (string n in names)
-			{
-				int layer = NameToLayer(n);
-				if (layer >= 0) mask |= 1 << layer;
-			}
-			return mask;
-		}
 	}
 
 	public class Collider2D : Behaviour
 	{
 		/// <summary>The world box the collider covers (z size 0).</summary>
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-
-		public bool OverlapPoint(Vector2 point)
-		{
-			Bounds b = bounds;
-			Vector3 lo = b.min, hi = b.max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y;
-		}
 	}
 
 	/// <summary>A box of size, moved by offset, both scaled by the transform's lossyScale, around its world position.</summary>
@@ -62,12 +39,9 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
 		public float distance;
 
 		public Transform transform => collider != null ? collider.transform : null;
-
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	/// <summary>
@@ -91,16 +65,16 @@ namespace UnityEngine
 				float z = c.transform.position.z;
 				if (best.collider == null || t < best.distance || (t == best.distance && z < bestZ))
 				{
-					best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+					best = new RaycastHit2D { collider = c, distance = t };
 					bestZ = z;
 				}
 			}
 			return best;
 		}
 
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
+		public static Collider2D OverlapPoint(Vector2 point)
 		{
-			return Raycast(point, Vector2.zero, 0, layerMask).collider;
+			return Raycast(point, Vector2.zero, 0).collider;
 		}
 
 		static System.Collections.Generic.IEnumerable<Collider2D> Candidates(int layerMask)

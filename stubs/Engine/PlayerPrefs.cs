@@ -19,13 +19,8 @@ namespace UnityEngine
 		public static void Reload() { values = null; }
 
 		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		// One line per key: type letter, key and value, each part escaped.
 		public static void Save()

@@ -23,12 +23,8 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+			new Sprite { name = texture != null ? texture.name : "" };
 	}
 
 	public class AudioClip : Object { }
@@ -41,7 +37,6 @@ namespace UnityEngine
 	/// <summary>Counts what it was asked to do: particles emitted and plays.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying;
 		public int emittedCount;
 		public int playCount;
 
@@ -50,17 +45,10 @@ namespace UnityEngine
 		public void Play(bool withChildren = true)
 		{
 			foreach (ParticleSystem p in Family(withChildren))
-			{
-				p.isPlaying = true;
 				p.playCount++;
-			}
 		}
 
-		public void Stop(bool withChildren = true)
-		{
-			foreach (ParticleSystem p in Family(withChildren))
-				p.isPlaying = false;
-		}
+		public void Stop() { }
 
 		ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 	}
@@ -80,13 +68,10 @@ namespace UnityEngine
 	/// <summary>No network here: every request is done at once and failed.</summary>
 	public class WWW
 	{
-		public string url { get; }
 		public string error { get; }
-		public bool isDone => true;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			error = "no network: " + url;
 		}
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		public string text { get; private set; }
 
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text ?? ""; }
 
 		public override string ToString() => text;
@@ -26,9 +25,5 @@ namespace UnityEngine
 				return null;
 			return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 		}
-
-		public static Object Load(string path) => Load(path, typeof(Object));
-
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 	}
 }

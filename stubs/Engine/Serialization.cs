@@ -143,7 +143,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -165,19 +165,8 @@ namespace UnityEngine
 					target.CopyFrom(c);
 				}
 				copy.name = source.name + "(Clone)";
-				Transform t = copy.transform;
-				if (parent != null)
-					t.SetParent(parent, false);
-				if (parent == null || worldSpace)
-				{
-					t.position = source.transform.position;
-					t.rotation = source.transform.rotation;
-				}
-				if (position.HasValue)
-				{
-					t.position = position.Value;
-					t.rotation = rotation.Value;
-				}
+				copy.transform.position = source.transform.position;
+				copy.transform.rotation = source.transform.rotation;
 			}
 			finally
 			{

@@ -33,9 +33,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-
 		public void SetParent(Transform newParent) => SetParent(newParent, true);
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -63,54 +60,6 @@ namespace UnityEngine
 			}
 			if (owner != null)
 				Engine.Refresh(owner);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == other)
-					return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform == null)
-				return;
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-		/// <summary>A child by name, or a descendant by a path of names separated by '/'.</summary>
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in t.children)
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				if (next == null)
-					return null;
-				t = next;
-			}
-			return t;
 		}
 
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -162,10 +111,6 @@ namespace UnityEngine
 		/// <summary>The world scale, ignoring the skew that rotated parents would give.</summary>
 		public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localPos + localRot * Vector3.Scale(localScl, p);
@@ -176,20 +121,6 @@ namespace UnityEngine
 		{
 			Vector3 v = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			return Divide(Quaternion.Inverse(localRot) * (v - localPos), localScl);
-		}
-
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-		public void Translate(Vector3 translation) => position += rotation * translation;
-		public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-		public void Rotate(Vector3 axis, float angle) => localRot = localRot * Quaternion.AngleAxis(angle, axis);
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		static Vector3 Divide(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));

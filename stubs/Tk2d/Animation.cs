@@ -50,11 +50,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public float ClipTime { get; private set; }
 	public bool Playing { get; private set; }
 
-	public bool IsPlaying(string name)
-	{
-		return Playing && CurrentClip != null && CurrentClip.name == name;
-	}
-
 	public tk2dSpriteAnimationClip GetClipByName(string name)
 	{
 		return Library != null ? Library.GetClipByName(name) : null;
