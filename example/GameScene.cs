@@ -32,6 +32,9 @@ public static class GameScene
 		ui.gameplayController = gc;
 		foreach (string b in new[] { "Pause", "NoMoreMove", "ResetMap", "LoadMap", "Cascade" })
 			Make.Button(b, ui.transform, ui, "Button_" + b);
+		Make.Button("SpawnGem", ui.transform, () => ui.Button_SpawnGem((int)Grid.Direction.BOTTOM));
+		Make.Button("ShrinkGem", ui.transform, () => ui.Button_ShrinkGem(false));
+		Make.Button("ShrinkGemDiagonal", ui.transform, () => ui.Button_ShrinkGem(true));
 	}
 
 	static MapController MakeBoard()

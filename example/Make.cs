@@ -74,6 +74,15 @@ public static class Make
 		return item;
 	}
 
+	/// <summary>A scene button whose call carries a fixed argument, as a scene file keeps it with the button.</summary>
+	public static tk2dUIItem Button(string name, Transform parent, System.Action call)
+	{
+		tk2dUIItem item = Button(name, parent, Templates, "Call");
+		item.sendMessageTarget = item.gameObject;
+		item.gameObject.AddComponent<ButtonCall>().call = call;
+		return item;
+	}
+
 	/// <summary>A Unity TextMesh (the plain one, not tk2d's) with a MeshRenderer.</summary>
 	public static TextMesh UnityText(string name, Transform parent, string text = "")
 	{
@@ -109,5 +118,16 @@ public static class Make
 	public static GameObject Template(string name)
 	{
 		return Obj(name, Templates);
+	}
+}
+
+/// <summary>The call a button with a fixed argument makes when clicked.</summary>
+public class ButtonCall : MonoBehaviour
+{
+	public System.Action call;
+
+	void Call()
+	{
+		call();
 	}
 }

@@ -520,6 +520,21 @@ public class GameSceneTests
 
 		Host.Do("press GameplayUI/Pause");
 		Assert.True(Game.isGamePaused);
+		Game.Freeze(true);	// the flow stands still, so the drop and the refill are the buttons' own
+		Paint();
+		Put(2, 7, PURPLE); Put(3, 7, PURPLE); Put(4, 7, PURPLE);
+		Host.Do("press Cascade");
+		Host.Do("wait 1");
+		Assert.Null(Map.GetGridAtXY(3, 7).GetTile());
+		Host.Do("press ShrinkGem");
+		Host.Do("wait 1");
+		Assert.NotNull(Map.GetGridAtXY(3, 7).GetTile());
+		Assert.Null(Map.GetGridAtXY(3, 9).GetTile());
+		Host.Do("press SpawnGem");
+		Host.Do("wait 1");
+		Assert.True(BoardFull());
+		Game.Freeze(false);
+
 		GameplayController before = Game;
 		Host.Do("press Pause/Replay");
 		Host.Do("wait 2");
@@ -599,7 +614,7 @@ public class GameSceneTests
 	}
 
 	[Fact]
-	public void GameplayUiButtonsCascadeResetTheMapShowTheBottleAndReloadTheLevel()
+	public void GameplayUiButtonsCascadeResetTheMapShowTheBottleDropRefillAndReloadTheLevel()
 	{
 		StartPlaying("Challenge 2");
 		Paint();
@@ -618,6 +633,21 @@ public class GameSceneTests
 		Host.Do("press NoMoreMove");
 		Assert.True(Map.noMoreMoveBottle.animating);
 		Settle();
+
+		Game.Freeze(true);	// the flow stands still, so the drop and the refill are the buttons' own
+		Paint();
+		Put(2, 7, PURPLE); Put(3, 7, PURPLE); Put(4, 7, PURPLE);
+		Host.Do("press Cascade");
+		Host.Do("wait 1");
+		Assert.Null(Map.GetGridAtXY(3, 7).GetTile());
+		Host.Do("press ShrinkGem");
+		Host.Do("wait 1");
+		Assert.NotNull(Map.GetGridAtXY(3, 7).GetTile());
+		Assert.Null(Map.GetGridAtXY(3, 9).GetTile());
+		Host.Do("press SpawnGem");
+		Host.Do("wait 1");
+		Assert.True(BoardFull());
+		Game.Freeze(false);
 
 		GameplayController before = Game;
 		Host.Do("press LoadMap");
