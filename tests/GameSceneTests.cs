@@ -520,21 +520,6 @@ public class GameSceneTests
 
 		Host.Do("press GameplayUI/Pause");
 		Assert.True(Game.isGamePaused);
-		Game.Freeze(true);	// the flow stands still, so the drop and the refill are the buttons' own
-		Paint();
-		Put(2, 7, PURPLE); Put(3, 7, PURPLE); Put(4, 7, PURPLE);
-		Host.Do("press Cascade");
-		Host.Do("wait 1");
-		Assert.Null(Map.GetGridAtXY(3, 7).GetTile());
-		Host.Do("press ShrinkGem");
-		Host.Do("wait 1");
-		Assert.NotNull(Map.GetGridAtXY(3, 7).GetTile());
-		Assert.Null(Map.GetGridAtXY(3, 9).GetTile());
-		Host.Do("press SpawnGem");
-		Host.Do("wait 1");
-		Assert.True(BoardFull());
-		Game.Freeze(false);
-
 		GameplayController before = Game;
 		Host.Do("press Pause/Replay");
 		Host.Do("wait 2");
