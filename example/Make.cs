@@ -47,18 +47,14 @@ public static class Make
 
 	public static tk2dSprite Sprite(string name, Transform parent, string sprite = "")
 	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		tk2dSprite s = go.AddComponent<tk2dSprite>();
+		tk2dSprite s = Rendered<tk2dSprite>(name, parent);
 		s.SetSprite(sprite);
 		return s;
 	}
 
 	public static tk2dTextMesh Text(string name, Transform parent, string text = "")
 	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		tk2dTextMesh t = go.AddComponent<tk2dTextMesh>();
+		tk2dTextMesh t = Rendered<tk2dTextMesh>(name, parent);
 		t.text = text;
 		return t;
 	}
@@ -66,29 +62,38 @@ public static class Make
 	/// <summary>A scene button: a collider and a tk2dUIItem that sends method to target when pressed.</summary>
 	public static tk2dUIItem Button(string name, Transform parent, Component target, string method)
 	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<BoxCollider2D>();
-		tk2dUIItem item = go.AddComponent<tk2dUIItem>();
-		item.sendMessageTarget = target.gameObject;
-		item.SendMessageOnClickMethodName = method;
-		return item;
+		return Clickable(Obj(name, parent), target.gameObject, method);
 	}
 
 	/// <summary>A scene button whose call carries a fixed argument, as a scene file keeps it with the button.</summary>
 	public static tk2dUIItem Button(string name, Transform parent, System.Action call)
 	{
-		tk2dUIItem item = Button(name, parent, Templates, "Call");
-		item.sendMessageTarget = item.gameObject;
-		item.gameObject.AddComponent<ButtonCall>().call = call;
+		GameObject go = Obj(name, parent);
+		go.AddComponent<ButtonCall>().call = call;
+		return Clickable(go, go, "Call");
+	}
+
+	static tk2dUIItem Clickable(GameObject go, GameObject target, string method)
+	{
+		go.AddComponent<BoxCollider2D>();
+		tk2dUIItem item = go.AddComponent<tk2dUIItem>();
+		item.sendMessageTarget = target;
+		item.SendMessageOnClickMethodName = method;
 		return item;
+	}
+
+	/// <summary>A component drawn by a MeshRenderer beside it (a sprite or a text).</summary>
+	static T Rendered<T>(string name, Transform parent) where T : Component
+	{
+		GameObject go = Obj(name, parent);
+		go.AddComponent<MeshRenderer>();
+		return go.AddComponent<T>();
 	}
 
 	/// <summary>A Unity TextMesh (the plain one, not tk2d's) with a MeshRenderer.</summary>
 	public static TextMesh UnityText(string name, Transform parent, string text = "")
 	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<MeshRenderer>();
-		TextMesh t = go.AddComponent<TextMesh>();
+		TextMesh t = Rendered<TextMesh>(name, parent);
 		t.text = text;
 		return t;
 	}
