@@ -230,7 +230,7 @@ public class GameplayController : MonoBehaviour {
 
 	public void OnTileCleared(Vector3 position = default(Vector3)) {
 		if(!mapController.isProcessing) {
-			mapController.StartProcessingPhase();
+			mapController.StartProcessingPhase(false);
 		}
 
 		// A drop already pending is kept, so a clear never queues a second one.
@@ -248,7 +248,7 @@ public class GameplayController : MonoBehaviour {
 			dropDiagonalFlag = true;
 		}
 		if(!mapController.isProcessing) {
-			mapController.StartProcessingPhase();
+			mapController.StartProcessingPhase(false);
 		}
 	}
 
@@ -270,7 +270,7 @@ public class GameplayController : MonoBehaviour {
 			if(mapController.SweepSpecialGem()) {
 				mapController.LastTry();
 			}
-			mapController.StartProcessingPhase();
+			mapController.StartProcessingPhase(false);
 
 			executeFlag = true;
 			cascadeFlag = true;

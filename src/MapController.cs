@@ -135,6 +135,7 @@ public class MapController : MonoBehaviour
         }
 
         mapBorder.CreateAll();
+        Mud.ConvertedThisTurn = false;
     }
 
     #region Processing Control
@@ -147,9 +148,9 @@ public class MapController : MonoBehaviour
 
     public void StartProcessingPhase(bool newTurn = true)
     {
-        // Only the first call of a turn spends a move and arms the turn-end pass. Later calls
-        // during the same cascade only keep processing on.
-        if (!isProcessing && newTurn)
+        // A new turn (a swap) spends a move and arms the turn-end pass. Other calls only keep
+        // processing on.
+        if (newTurn)
         {
             canRunFinishTurn = true;
 

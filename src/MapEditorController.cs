@@ -434,7 +434,7 @@ public class MapEditorController : MonoBehaviour
         // Star requirement
         for (int i = 0; i < 3; i++)
         {
-            mapEditorUI.StarConfigure[i].Text = GameManager.Instance.GetStarRequire(i).ToString();
+            mapEditorUI.StarConfigure[i].Text = data.GetStarRequire(i).ToString();
         }
 
         // Moves Setting

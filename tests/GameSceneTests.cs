@@ -157,6 +157,39 @@ public class GameSceneTests
 	}
 
 	[Fact]
+	public void EachAcceptedSwapSpendsOneMoveAndNothingElseSpendsOne()
+	{
+		StartPlaying("Challenge 4");
+		int moves = Status.MoveRemain;
+		Host.Do("swipe 2 9 down");	// B B B, and the red L of the formation, cleared 1.2 s later
+		Host.Do("wait 4");
+		Assert.Equal(moves - 1, Status.MoveRemain);
+		Assert.Contains("Text=\"1/3\"", Hud());
+
+		PlainBoard();
+		moves = Status.MoveRemain;
+		Put(2, 7, PURPLE); Put(3, 7, PURPLE); Put(4, 8, PURPLE);
+		Host.Do("wait 11");	// the hint swings; its tiles are re-centred when it hides
+		Assert.NotNull(Map.helpAction1);
+		Host.Do("swipe 4 8 down");	// right after the hint
+		Host.Do("wait 0.4");
+		Host.Do("swipe 7 1 down");	// the spare yellow line, while the first one's cascade runs
+		Settle();
+		Assert.True(Cleared(3, 7) && Cleared(6, 0));
+		Assert.Equal(moves - 2, Status.MoveRemain);
+
+		Paint();
+		Host.Do("wait 11");
+		Assert.NotNull(Map.helpAction1);
+		Host.Do("swipe 0 5 up");	// no line: slides back
+		Settle();
+		Host.Do("press NoMoreMove");	// the bottle's reshuffle
+		Settle();
+		Assert.Equal(moves - 2, Status.MoveRemain);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void SecondsCountDownOnATimeLevel()
 	{
 		StartPlaying("Challenge 7");
@@ -307,16 +340,27 @@ public class GameSceneTests
 	}
 
 	[Fact]
-	public void MudTurnsOneNeighbourIntoMudEachTurn()
+	public void MudTurnsOneNeighbourIntoMudEachTurnAlsoAfterALevelEndedOnASpread()
 	{
+		void SpreadOnce()
+		{
+			Paint();
+			Put(3, 5, PURPLE); Put(4, 5, PURPLE); Put(5, 6, PURPLE);
+			Host.Do("swipe 5 6 down");
+			Settle();
+			Assert.Equal(MUD, At(0, 1).tileData.tileType);
+			Assert.Equal(3, Map.GridList.Count(g => g.GetTile()?.tileData.tileType == MUD));
+		}
 		StartPlaying("Challenge 4");
-		Mud.ConvertedThisTurn = false;	// a level won on a turn mud spread leaves it set (reported), whatever test ran before
-		Paint();
-		Put(3, 5, PURPLE); Put(4, 5, PURPLE); Put(5, 6, PURPLE);
-		Host.Do("swipe 5 6 down");
-		Settle();
-		Assert.Equal(MUD, At(0, 1).tileData.tileType);
-		Assert.Equal(3, Map.GridList.Count(g => g.GetTile()?.tileData.tileType == MUD));
+		Status.MoveRemain = 1;	// the level ends on this turn, in which mud spreads
+		SpreadOnce();
+		WaitUntil(() => Messages.popupFailedChallenge.gameObject.activeSelf, 15);
+		Host.Do("wait 1");
+		Host.Do("press FailedChallenge/Replay");
+		Host.Do("wait 3");
+		Host.Do("press Play");
+		WaitUntil(() => Game.IsStablized());
+		SpreadOnce();
 		Assert.Empty(Engine.Exceptions);
 	}
 

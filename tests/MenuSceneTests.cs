@@ -246,6 +246,19 @@ public class MenuSceneTests
 		}
 	}
 
+	[Fact]
+	public void MapEditorLoadFillsTheStarFieldsFromTheLoadedMap()
+	{
+		Host.Start("Challenge 1", NewPrefs());	// a level played: GameManager holds 200 1200 1800
+		Host.Do("wait 1");
+		Host.Do("load MapEditor");
+		Host.Do("type TextWorld 1");
+		Host.Do("type TextLevel 1");
+		Host.Do("press Load");	// map1-1 says 0 0 0
+		Assert.Equal(new[] { "0", "0", "0" }, Find<MapEditorUI>().StarConfigure.Select(t => t.Text));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	static string Dots(MapMoveController move) => string.Join(" ", move.nuts.Select(n => n.spriteName));
 
 	[Fact]
