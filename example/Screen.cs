@@ -8,8 +8,9 @@ using UnityEngine;
 
 /// <summary>
 /// The screen for the `show` command: the scene line; per root object, its visible texts (Name="...") and sprites
-/// (Name=[sprite]), buttons and inputs as &lt;Name&gt; (toggles with on/off, groups with the selected index);
-/// the popup on top with its contents; the board drawn from its sprites.
+/// (Name=[sprite], a clipped one with the part shown; "alpha a" after one partly faded), buttons and inputs as
+/// &lt;Name&gt; (toggles with on/off, groups with the selected index); the popup on top with its contents; the board
+/// drawn from its sprites.
 /// Visible means active, renderer enabled, not scaled to 0 or faded out, and inside the main camera's view.
 /// </summary>
 public static class TextScreen
@@ -96,11 +97,11 @@ public static class TextScreen
 		if (formation)
 			art = Formation(map);
 		else if (go.GetComponent<tk2dTextMesh>() is tk2dTextMesh tm && tm.text != "" && tm.color.a > 0.01f)
-			art = "\"" + tm.text.Replace("\n", "\\n") + "\"";
+			art = "\"" + tm.text.Replace("\n", "\\n") + "\"" + Faded(tm.color);
 		else if (go.GetComponent<TextMesh>() is TextMesh text && text.text != "")
 			art = "\"" + text.text.Replace("\n", "\\n") + "\"";
 		else if (go.GetComponent<tk2dBaseSprite>() is tk2dBaseSprite s && s.spriteName != "" && s.color.a > 0.01f)
-			art = "[" + s.spriteName + "]";
+			art = "[" + s.spriteName + (s is tk2dClippedSprite c ? " " + System.Math.Round(c.clipTopRight.x * 100) + "%" : "") + "]" + Faded(s.color);
 		string control = Control(go);
 		if ((art != null || control != null) && Visible(go))
 			items.Add((control ?? go.name + "=") + art);
@@ -108,6 +109,9 @@ public static class TextScreen
 			foreach (Transform child in t)
 				Walk(child, items);
 	}
+
+	/// <summary>The alpha of a text or sprite partly faded out.</summary>
+	static string Faded(Color c) => c.a < 0.99f ? " alpha " + c.a.ToString("0.00", CultureInfo.InvariantCulture) : "";
 
 	/// <summary>What the host can act on: &lt;name&gt; for a button or text input, with the state of a toggle or group.</summary>
 	static string Control(GameObject go)
