@@ -13,7 +13,8 @@ using Object = UnityEngine.Object;
 /// Commands, one per line ('#' starts a comment):
 /// wait s | tap x y | swipe x y left|right|up|down | touch sx sy [began|moved|stationary|ended|canceled]
 /// | mouse sx sy down|up | key escape | press name | toggle name | select name i | type name text...
-/// | scroll name value | show | load scene-or-level | quit (ends the run; Program handles it).
+/// | scroll name value | show | load scene-or-level | quit (ends the run; Program handles it)
+/// | ads rate | ads loaded (the ad service's part: it shows the rate popup; the cross-promotion reports loaded).
 /// Board cells are x 0..7 left to right, y 0..9 bottom to top; screen points are pixels from the bottom left.
 /// </summary>
 public static class Host
@@ -34,6 +35,7 @@ public static class Host
 			PlayerPrefs.Reload();
 			MadLevel.Reset();
 			MasterAudio.Reset();
+			PelleTecMoreAppController.instance.isLoaded = false;
 			UnityEngine.Random.InitState(seed);
 			Scenes.RegisterAll();
 			Console.WriteLine("== start " + sceneOrLevel + " (seed " + seed + ")");
@@ -157,6 +159,17 @@ public static class Host
 				if (Board() != null)
 					ObjectManager.CollectEverything();
 				Load(rest);
+				break;
+			case "ads":
+				if (Arg(w, 1) == "loaded")
+					PelleTecMoreAppController.instance.isLoaded = true;	// for the scenes that start after it
+				else if (w[1] != "rate")
+					throw new HostError("ads takes rate or loaded");
+				else if (GameMessageManager.Instance == null)
+					throw new HostError("no GameMessageManager in this scene");
+				else
+					GameMessageManager.Instance.ShowPopup(GameMessageManager.Instance.popupRate);
+				Engine.Frame();
 				break;
 			case "quit":
 				break;

@@ -7,7 +7,7 @@ using UnityEngine;
 /// camera by LevelSelectButtonSpawner from a LevelConfigDatabase of the shipped levels (those of the
 /// mode in the Mad Level list), the camera that drags over the map, the back and more-app buttons.
 /// Spawned buttons keep the prefab's name, so the scene names their pressable parts "Level N" (OnSelect)
-/// and "Info N" (shows the level-info popup, as a caller of RefreshInfo would).
+/// and "Info N" (ShowInfo: the level-info popup of an open level).
 /// </summary>
 public static class LevelSelectScene
 {
@@ -103,7 +103,7 @@ public static class LevelSelectScene
 		button.star3.transform.localPosition = new Vector3(0.4f, -0.6f, 0);
 		button.textLevelName = Make.Text("Label", go.transform);
 		Make.Button("Select", go.transform, button, "OnSelect");
-		Make.Button("Info", go.transform, go.AddComponent<LevelInfoButton>(), "ShowInfo").transform.localPosition = new Vector3(0.8f, 0.5f, 0);
+		Make.Button("Info", go.transform, button, "ShowInfo").transform.localPosition = new Vector3(0.8f, 0.5f, 0);
 		return buttonTemplate = button;
 	}
 }
@@ -116,20 +116,5 @@ public class LevelButtonNames : MonoBehaviour
 		foreach (LevelSelectButton b in GetComponentsInChildren<LevelSelectButton>())
 			foreach (tk2dUIItem item in b.GetComponentsInChildren<tk2dUIItem>())
 				item.name = (item.SendMessageOnClickMethodName == "ShowInfo" ? "Info " : "Level ") + b.currentID;
-	}
-}
-
-/// <summary>
-/// On a level button, called by its Info part: fills the level-info popup for that level (RefreshInfo) and
-/// shows it, as the game's caller of PopupControllerSelectLevel would.
-/// </summary>
-public class LevelInfoButton : MonoBehaviour
-{
-	public void ShowInfo()
-	{
-		LevelSelectButton button = GetComponent<LevelSelectButton>();
-		PopupControllerSelectLevel popup = GameMessageManager.Instance.popupLevelSelect;
-		popup.RefreshInfo(button.currentID, LevelSelectButtonSpawner.GetLevelName(button.World, button.Level));
-		GameMessageManager.Instance.ShowPopup(popup);
 	}
 }

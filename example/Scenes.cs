@@ -10,6 +10,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Engine.RegisterScene(Boot, BootScene.Build);
+		Engine.RegisterScene("Loading", BootScene.BuildLoadingOnly);
 		Engine.RegisterScene("HomeScene", HomeScene.Build);
 		Engine.RegisterScene("LevelSelectChallenge", LevelSelectScene.BuildChallenge);
 		Engine.RegisterScene("LevelSelectArcade", LevelSelectScene.BuildArcade);

@@ -74,7 +74,7 @@ public static class WorldMapScene
 		return ids;
 	}
 
-	/// <summary>A map button (its icon and number), filled by SetMapInfo as the game's caller would.</summary>
+	/// <summary>A map button (its icon and number), which fills itself from its mapId when it starts.</summary>
 	static void MapButton(Transform page, int id, Vector3 local)
 	{
 		GameObject go = Make.Obj("Map" + id, page, local);
@@ -86,7 +86,7 @@ public static class WorldMapScene
 		button.render = Make.Sprite("Icon", go.transform, "icon0");
 		button.textLevelName = Make.UnityText("Label", go.transform);
 		button.textLevelName.transform.localPosition = new Vector3(0, -0.5f, 0);
-		button.SetMapInfo(id);
+		button.mapId = id;
 	}
 
 	/// <summary>A placeholder sprite asset: its name is all it holds.</summary>

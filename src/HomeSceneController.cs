@@ -80,6 +80,7 @@ public class HomeSceneController : MonoBehaviour
     public void ShowMoreApp()
     {
 		PelleTecMoreAppController.instance.ShowSmartMoreApp();
+		moreAppView.SetActive(true);
 		isShowedMoreAppInHome = true;
     }
         

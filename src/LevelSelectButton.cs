@@ -24,6 +24,13 @@ public class LevelSelectButton : MonoBehaviour {
 		}
 	}
 
+	public void ShowInfo(){
+		if (isUnlocked) {
+			GameMessageManager.Instance.popupLevelSelect.RefreshInfo(currentID, LevelSelectButtonSpawner.GetLevelName(World, Level));
+			GameMessageManager.Instance.ShowPopup(GameMessageManager.Instance.popupLevelSelect);
+		}
+	}
+
 	/// <summary>
 	/// Pooled buttons come through here too, so every field and sprite is reset from the given ID.
 	/// </summary>

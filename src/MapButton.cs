@@ -9,6 +9,10 @@ public class MapButton : MonoBehaviour {
 	public bool isUnlocked;
 	public string selectedLevelName;
 
+	void Start()
+	{
+		SetMapInfo(mapId);
+	}
 
 	public void GotoMap()
 	{

@@ -587,7 +587,7 @@ public class GameSceneTests
 	public void TheRatePopupShownByTheAdsServiceRatesOrClosesForNow()
 	{
 		StartPlaying("Challenge 2");
-		Messages.ShowPopup(Messages.popupRate);	// as the ads service would
+		Host.Do("ads rate");
 		Host.Do("wait 1");
 		Assert.Contains("-- popup Rate, screen dimmed Rate: TextTitle=\"Enjoying the game?\" TextMessage=\"Please rate it!\" <Rate> <NotNow>", Screen());
 		Assert.Contains("AdManager: rate", Host.Do("press Rate/Rate"));

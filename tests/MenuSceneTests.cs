@@ -37,7 +37,6 @@ public class MenuSceneTests
 	[Fact]
 	public void LoadingBarFillsMovesItsIconPulsesItsTextThenActivatesHome()
 	{
-		Engine.RegisterScene("Loading", BootScene.BuildLoadingOnly);
 		Host.Start("Loading", NewPrefs());
 		LoadingSceneController loading = Find<LoadingSceneController>();
 		tk2dTextMesh text = loading.textLoading.GetComponent<tk2dTextMesh>();
@@ -77,10 +76,26 @@ public class MenuSceneTests
 		Assert.Equal(Vector3.zero, panel.transform.localScale);
 
 		Assert.Contains("AdManager: rate", Host.Do("press Rate"));
-		GameObject moreApp = home.moreAppView;
-		moreApp.SetActive(true);	// as the more-app service would show it
+		Assert.False(home.moreAppView.activeSelf);	// the cross-promotion has not loaded
+		Host.Do("key escape");
+		Assert.True(Engine.QuitRequested);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void OnceTheCrossPromotionHasLoadedHomeOpensTheMoreAppViewOnceWhichEscapeClosesBeforeQuitting()
+	{
+		HomeSceneController.isShowedMoreAppInHome = false;
+		Host.Start("HomeScene", NewPrefs());
+		Host.Do("ads loaded");
+		Host.Do("load LevelSelectChallenge");
+		Assert.True(Find<LevelSelectSceneController>().moreAppButton.activeSelf);
+		Assert.Contains("show smart more app", Host.Do("load HomeScene"));
+		GameObject moreApp = Find<HomeSceneController>().moreAppView;
+		Assert.True(moreApp.activeSelf);
 		Host.Do("key escape");
 		Assert.False(moreApp.activeSelf || Engine.QuitRequested);
+		Assert.DoesNotContain("more app", Host.Do("load HomeScene"));
 		Host.Do("key escape");
 		Assert.True(Engine.QuitRequested);
 		Assert.Empty(Engine.Exceptions);
@@ -121,8 +136,9 @@ public class MenuSceneTests
 		Assert.Equal("open star-2 star-2 star-2", Look(LevelButton(5)));
 		Assert.Equal("lock star-2 star-2 star-2", Look(LevelButton(6)));
 		Host.Do("press Level 6");
+		Host.Do("press Info 6");
 		Host.Do("wait 0.2");
-		Assert.Equal("LevelSelectChallenge", Engine.CurrentScene);
+		Assert.Equal(("LevelSelectChallenge", false), (Engine.CurrentScene, GameMessageManager.Instance.IsShowingPopup()));
 		Host.Do("press Level 5");
 		Assert.Equal(("GameScene", "Challenge 5"), (Engine.CurrentScene, MadLevel.currentLevelName));
 		Assert.Empty(Engine.Exceptions);
