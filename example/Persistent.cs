@@ -58,6 +58,8 @@ public static class Persistent
 		GameMessageManager m = Make.Add<GameMessageManager>("GameMessageManager");
 		Transform root = m.transform;
 		root.position = new Vector3(0, 0, -5);
+		// The popups' own camera (untagged, so not Camera.main): they show wherever the scene's main camera goes.
+		Make.Obj("PopupCamera", root, new Vector3(0, 0, -5)).AddComponent<Camera>();
 		m.blackScreen = Make.Sprite("BlackScreen", root, "black").gameObject;
 		m.blackScreen.SetActive(false);
 

@@ -3,14 +3,16 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
+using DarkTonic.MasterAudio;
 using MadLevelManager;
 using UnityEngine;
 
 /// <summary>
-/// The screen for the `show` command: the scene line; per root object, its visible texts (Name="...") and sprites
-/// (Name=[sprite]), buttons and inputs as &lt;Name&gt; (toggles with on/off, groups with the selected index);
-/// the popup on top with its contents; the board drawn from its sprites.
-/// Visible means active, renderer enabled, not scaled to 0 or faded out, and inside the main camera's view.
+/// The screen for the `show` command: the scene line; the sound (the music playing, each bus on or muted); per root
+/// object, its visible texts (Name="...") and sprites (Name=[sprite]), buttons and inputs as &lt;Name&gt; (toggles with
+/// on/off, groups with the selected index); the popup on top with its contents; the board drawn from its sprites.
+/// Visible means active, renderer enabled, not scaled to 0 or faded out, and inside the main camera's view
+/// (a popup: inside the popups' own camera's view).
 /// </summary>
 public static class TextScreen
 {
@@ -18,19 +20,20 @@ public static class TextScreen
 
 	const string Legend = "legend: R G B O Y P W gem colour (red green blue orange yellow purple wildcard); | - lightning vertical/horizontal;"
 		+ " * bomb; + time gem; iN ice bomb N turns; MG magic; SN stone N hits; mud; XN monster N health; TN treasure; A* arcade star;"
-		+ " fN frost; lN lock; bN backplane; pt portal; . empty cell; blank: no cell; > selected";
+		+ " fN frost; lN lock; bN backplane; pt portal; . empty cell; blank: no cell; > selected; ~ tile away from its cell's centre";
 
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
 		string level = MadLevel.Find(MadLevel.currentLevelName)?.scene == Engine.CurrentScene ? " (level " + MadLevel.currentLevelName + ")" : "";
 		sb.AppendLine("== scene " + Engine.CurrentScene + level + " t=" + Time.time.ToString("0.00", CultureInfo.InvariantCulture));
+		sb.AppendLine(Sound());
 		if (Camera.main == null)
 			sb.AppendLine("  (no main camera: everything active is listed)");
 		GameMessageManager messages = GameMessageManager.Instance;
 		foreach (GameObject root in Engine.RootObjects)
 			if (root.activeInHierarchy && root.name != "~LeanTween" && root.name != "~Templates" && (messages == null || root != messages.gameObject))
-				Group(root, sb);
+				Group(root, sb, Camera.main);
 		if (messages != null && messages.gameObject.activeInHierarchy)
 			Popup(messages, sb);
 		MapController board = Host.Board();
@@ -39,12 +42,25 @@ public static class TextScreen
 		return sb.ToString();
 	}
 
+	/// <summary>The music still playing on the BGM bus and each routed bus, muted at volume 0, as the Master Audio stand-in holds them.</summary>
+	static string Sound()
+	{
+		string music = "no music";
+		foreach (PlayedSound s in MasterAudio.Played)
+			if (s.Bus == "BGM" && s.IsPlaying)
+				music = s.SoundGroup + " playing";
+		List<string> buses = new List<string>();
+		foreach (string bus in new SortedSet<string>(MasterAudio.GroupBuses.Values))
+			buses.Add(bus + (MasterAudio.GrabBusByName(bus).volume == 0 ? " muted" : " on"));
+		return "-- sound: " + music + (buses.Count > 0 ? "; " + string.Join(", ", buses) : "");
+	}
+
 	static void Popup(GameMessageManager messages, StringBuilder sb)
 	{
 		StringBuilder items = new StringBuilder();
 		foreach (Transform popup in messages.transform)
 			if (popup.gameObject != messages.blackScreen)
-				Group(popup.gameObject, items);
+				Group(popup.gameObject, items, messages.GetComponentInChildren<Camera>());
 		MonoBehaviour top = messages.IsShowingPopup() ? messages.popupStack[messages.popupStack.Count - 1] as MonoBehaviour : null;
 		if (top == null && items.Length == 0)
 			return;
@@ -57,10 +73,10 @@ public static class TextScreen
 
 	// ---- texts and sprites ----
 	/// <summary>Appends the root's visible items, Name="text" or Name=[sprite], wrapped; nothing if none shows.</summary>
-	static void Group(GameObject root, StringBuilder sb)
+	static void Group(GameObject root, StringBuilder sb, Camera cam)
 	{
 		List<string> items = new List<string>();
-		Walk(root.transform, items);
+		Walk(root.transform, items, cam);
 		StringBuilder line = new StringBuilder("  " + root.name + ":");
 		int onLine = 0;
 		for (int i = 0; i < items.Count; i++)
@@ -85,7 +101,7 @@ public static class TextScreen
 			sb.AppendLine(line.ToString());
 	}
 
-	static void Walk(Transform t, List<string> items)
+	static void Walk(Transform t, List<string> items, Camera cam)
 	{
 		GameObject go = t.gameObject;
 		if (!go.activeInHierarchy || go.GetComponent<Grid>() != null || go.GetComponent<MapBorder>() != null)
@@ -102,11 +118,11 @@ public static class TextScreen
 		else if (go.GetComponent<tk2dBaseSprite>() is tk2dBaseSprite s && s.spriteName != "" && s.color.a > 0.01f)
 			art = "[" + s.spriteName + "]";
 		string control = Control(go);
-		if ((art != null || control != null) && Visible(go))
+		if ((art != null || control != null) && Visible(go, cam))
 			items.Add((control ?? go.name + "=") + art);
 		if (!formation)
 			foreach (Transform child in t)
-				Walk(child, items);
+				Walk(child, items, cam);
 	}
 
 	/// <summary>What the host can act on: &lt;name&gt; for a button or text input, with the state of a toggle or group.</summary>
@@ -121,8 +137,8 @@ public static class TextScreen
 		return null;
 	}
 
-	/// <summary>Renderer on (if it has one), not scaled to nothing, and inside the main camera's view (if there is one).</summary>
-	static bool Visible(GameObject go)
+	/// <summary>Renderer on (if it has one), not scaled to nothing, and inside the camera's view (if there is one).</summary>
+	static bool Visible(GameObject go, Camera cam)
 	{
 		MeshRenderer r = go.GetComponent<MeshRenderer>();
 		if (r != null && !r.enabled)
@@ -130,12 +146,11 @@ public static class TextScreen
 		Vector3 scale = go.transform.lossyScale;
 		if (Mathf.Abs(scale.x) < 1e-4f || Mathf.Abs(scale.y) < 1e-4f)
 			return false;
-		return OnScreen(go.transform.position);
+		return OnScreen(go.transform.position, cam);
 	}
 
-	static bool OnScreen(Vector3 world)
+	static bool OnScreen(Vector3 world, Camera cam)
 	{
-		Camera cam = Camera.main;
 		if (cam == null)
 			return true;
 		Vector3 p = cam.WorldToScreenPoint(world);
@@ -159,7 +174,7 @@ public static class TextScreen
 	// ---- the board ----
 	static void Board(MapController board, StringBuilder sb)
 	{
-		sb.AppendLine("-- board" + (OnScreen(board.transform.position) ? "" : " (off-screen)"));
+		sb.AppendLine("-- board" + (OnScreen(board.transform.position, Camera.main) ? "" : " (off-screen)"));
 		Grid selected = null;
 		if (board.gridSelector != null && board.gridSelector.gameObject.activeInHierarchy)
 			foreach (Grid g in board.GridList)
@@ -188,7 +203,7 @@ public static class TextScreen
 		legendShown = true;
 	}
 
-	/// <summary>A cell from its sprites: the tile, then frost or lock, then backplane or portal.</summary>
+	/// <summary>A cell from its sprites: the tile, then frost or lock, then backplane or portal; ~ if the tile is off the cell's centre.</summary>
 	static string Cell(Grid g)
 	{
 		if (g == null || !g.gameObject.activeInHierarchy)
@@ -198,7 +213,7 @@ public static class TextScreen
 		mods += Shown(g.passiveModRender) ? Mod(g.passiveModRender.spriteName) : "";
 		if (tile == "" && mods == "")
 			return Shown(g.mainRender) ? "." : "";
-		return (tile == "" ? "." : tile) + mods;
+		return (tile == "" ? "." : tile) + mods + (tile != "" && (Vector2)g.GetTile().transform.position != (Vector2)g.transform.position ? "~" : "");
 	}
 
 	static string Mod(string name)
@@ -212,7 +227,7 @@ public static class TextScreen
 	static string Tile(Tile t, Grid g)
 	{
 		// A tile that left a board in view (the tiles fall away when a level is lost) is not drawn.
-		if (t == null || !t.gameObject.activeInHierarchy || !Shown(t.mainRender) || (!OnScreen(t.transform.position) && OnScreen(g.transform.position)))
+		if (t == null || !t.gameObject.activeInHierarchy || !Shown(t.mainRender) || (!OnScreen(t.transform.position, Camera.main) && OnScreen(g.transform.position, Camera.main)))
 			return "";
 		string effect = t.tileEffect != null ? t.tileEffect.name : "";
 		if (t.mainAnimator != null && t.mainAnimator.enabled && t.mainAnimator.CurrentClip?.name == "Arcade")
