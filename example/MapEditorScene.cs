@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Layout (camera orthographic 10.24, so on the default 720 x 1280 screen one unit is 62.5 pixels):
 /// board cell (x, y) at screen (80 + 80x, 440 + 80y); collectable cell i at (80 + 80i, 360);
-/// formation cell (X, Y) at (80 + 60X, 50 + 60Y). Palette items are named "Item&lt;id&gt;" (press them);
+/// formation cell (X, Y) at (80 + 60X, 50 + 60Y); a touch anywhere else lands on the touch area behind them.
+/// Palette items are named "Item&lt;id&gt;" (press them; `scroll ScrollArea 1` brings the last ones into view);
 /// text inputs, selectors and the two small maps show what they hold in a "Label" text under them.
 /// </summary>
 public static class MapEditorScene
@@ -35,6 +36,10 @@ public static class MapEditorScene
 
 		TouchInputHandler input = Make.Add<TouchInputHandler>("Input");
 		input.touchInputMask = 1 << GridLayer;
+		// Behind the cells, on their layer, over the whole screen: a stroke that ends off the cells still ends (with END).
+		GameObject touchArea = Make.Obj("TouchArea", null, new Vector3(0, 0, 1));
+		touchArea.layer = GridLayer;
+		touchArea.AddComponent<BoxCollider2D>().size = new Vector2(12, 21);
 
 		MapEditorUI ui = UI(collectables, formation);
 		Mirror.Add(ui.transform, new Vector3(0, -5.2f, 0), () => "collect " + Cells(collectables), "Collectables");
@@ -136,20 +141,20 @@ public static class MapEditorScene
 		ui.textFormationCount = TextInput("TextFormationCount", ui.panelGemFormation.transform, Vector3.zero, "0");
 		ui.panelGemFormation.SetActive(false);
 
-		// The item picked last, and the palette: one row of up to 30 items, all in view (no scrolling).
+		// The item picked last, and the palette: one row showing 20 items (and part of a 21st) of up to 30; it scrolls.
 		ui.selectedItemImage = Item("SelectedItem", root, ui);
 		ui.selectedItemImage.transform.localPosition = new Vector3(4.5f, -5.6f, 0);
 
 		GameObject listGo = Make.Obj("ItemList", root, new Vector3(-5.4f, -6.6f, 0));
-		listGo.transform.localScale = new Vector3(0.36f, 0.36f, 1);
+		listGo.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		tk2dUILayout bar = listGo.AddComponent<tk2dUILayout>();
-		bar.bMax = new Vector3(30, 1, 0);
+		bar.bMax = new Vector3(20, 1, 0);
 		MultiResolutionScalerUILayout scaler = listGo.AddComponent<MultiResolutionScalerUILayout>();
 		scaler.minimumScale = 0.5f;	// narrower screens than 480:800 shrink the bar to fit
 		QuickDynamicList list = listGo.AddComponent<QuickDynamicList>();
 		tk2dUIScrollableArea area = Make.Add<tk2dUIScrollableArea>("ScrollArea", listGo.transform);
 		area.contentContainer = Make.Obj("Content", area.transform);
-		area.VisibleAreaLength = 31;	// stride 1: 32 pooled items, the 30 gems fit without scrolling
+		area.VisibleAreaLength = 20;	// stride 1: 21 pooled items, so the last gems come into view by scrolling
 		list.scrollableArea = area;
 		MapEditorItem template = Item("ItemTemplate", listGo.transform, ui);
 		tk2dUILayout layout = template.gameObject.AddComponent<tk2dUILayout>();

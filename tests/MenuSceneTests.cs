@@ -185,13 +185,36 @@ public class MenuSceneTests
 		Assert.Equal((GridData.GridModType.FROSTED_GRID, 2), (board.GridList[1].gridData.gridModType, board.GridList[1].gridData.gridModData));
 
 		Host.Do("select LayerSelector 2");
-		Assert.Equal(Enumerable.Range(0, 30), Palette(ui));
+		Assert.Equal(Enumerable.Range(0, 21), Palette(ui));	// the 21 in view of 30
 		Host.Do("press Item3");
 		Stroke("240 440", "320 440");
 		Host.Do("press Item17");	// the bomb toggles: over a cell twice in one stroke, it turns once
 		Stroke("240 440", "320 440", "240 440");
 		Assert.All(new[] { 20, 30 }, i => Assert.Equal((TileData.TileType.BOMB_GEM, TileData.TileColor.BLUE),
 			(board.GridList[i].GetTile().tileData.tileType, board.GridList[i].GetTile().tileData.tileColor)));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void MapEditorScrollingThePaletteBringsItsLastItemsIntoViewToBePicked()
+	{
+		Host.Start("MapEditor", NewPrefs());
+		Host.Do("select LayerSelector 2");
+		Assert.DoesNotContain("<Item29>", Host.Screen());
+		Host.Do("scroll ScrollArea 1");
+		Assert.Contains("<Item29>[NoInitialGem]", Host.Screen());
+		Host.Do("press Item29");
+		Assert.Equal(29, Find<MapEditorUI>().selectedItemImage.ID);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void MapEditorStrokeEndingOffTheCellsStillEndsSoTheNextStrokeTakesItsCells()
+	{
+		Host.Start("MapEditor", NewPrefs());
+		Stroke("80 360", "160 360", "700 200");	// collectable cells 0 and 1, then off the cells
+		Stroke("320 360", "160 360");	// cells 3 and 1 again
+		Assert.Equal("10010000", Marks(Find<MapEditorUI>().collectableColMap));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -311,7 +334,7 @@ public class MenuSceneTests
 		Host.Start("MapEditor", NewPrefs());
 		MultilineTextMesh help = Find<MultilineTextMesh>();
 		Assert.Equal((help.text, 3), (help.textMesh.text, help.textMesh.text.Split('\n').Length));
-		Assert.Equal(30 * 720 / 768f, Find<MultiResolutionScalerUILayout>().GetComponent<tk2dUILayout>().bMax.x, 3);	// 720 x 1280 is 720/768 of 480:800
+		Assert.Equal(20 * 720 / 768f, Find<MultiResolutionScalerUILayout>().GetComponent<tk2dUILayout>().bMax.x, 3);	// 720 x 1280 is 720/768 of 480:800
 
 		Host.Start("UIExample", NewPrefs());
 		RectTransform button = Find<UIExampleCS>().button;

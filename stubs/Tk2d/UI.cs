@@ -166,8 +166,9 @@ public class tk2dUILayout : MonoBehaviour
 }
 
 /// <summary>
-/// Scroll state: Value 0..1 over ContentLength - VisibleAreaLength. Setting Value raises nothing (the
-/// game sets it from inside its OnScroll handler); Scroll(value) is the host's drag and raises OnScroll.
+/// Scroll state: Value 0..1 over ContentLength - VisibleAreaLength, the part of the content scrolled past; the
+/// content container moves back along x by that part. Setting Value raises nothing (the game sets it from
+/// inside its OnScroll handler); Scroll(value) is the host's drag and raises OnScroll.
 /// </summary>
 public class tk2dUIScrollableArea : MonoBehaviour
 {
@@ -181,7 +182,12 @@ public class tk2dUIScrollableArea : MonoBehaviour
 	public float Value
 	{
 		get { return scrollValue; }
-		set { scrollValue = Mathf.Clamp01(value); }
+		set
+		{
+			scrollValue = Mathf.Clamp01(value);
+			Vector3 p = contentContainer.transform.localPosition;
+			contentContainer.transform.localPosition = new Vector3(-scrollValue * Math.Max(0, ContentLength - VisibleAreaLength), p.y, p.z);
+		}
 	}
 
 	public void Scroll(float newValue)
