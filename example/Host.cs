@@ -186,9 +186,9 @@ public static class Host
 	}
 
 	// ---- touches ----
-	static void Touch(Vector2 p, TouchPhase phase, Vector2 delta = default)
+	static void Touch(Vector2 p, TouchPhase phase)
 	{
-		Input.SetTouches(new Touch(p, phase, 0, delta));
+		Input.SetTouches(new Touch(p, phase));
 		Engine.Frame();
 	}
 
@@ -206,7 +206,7 @@ public static class Host
 			throw new HostError("swipe direction must be left, right, up or down");
 		Vector2 a = CellPoint(x, y), b = CellPoint(x + dx, y + dy);
 		Touch(a, TouchPhase.Began);
-		Touch(b, TouchPhase.Moved, b - a);
+		Touch(b, TouchPhase.Moved);
 		Touch(b, TouchPhase.Ended);
 		Engine.Run(AfterInput);
 	}

@@ -103,7 +103,7 @@ public static class Make
 	{
 		tk2dSpriteAnimation library = go.AddComponent<tk2dSpriteAnimation>();
 		foreach (string clip in clips)
-			library.clips.Add(new tk2dSpriteAnimationClip { name = clip, frameCount = frames, fps = 30, wrapMode = tk2dSpriteAnimationClip.WrapMode.Once });
+			library.clips.Add(new tk2dSpriteAnimationClip { name = clip, frameCount = frames, fps = 30 });
 		tk2dSpriteAnimator animator = go.AddComponent<tk2dSpriteAnimator>();
 		animator.Library = library;
 		return animator;
@@ -115,7 +115,6 @@ public static class Make
 		GameObject go = Obj(name, parent, new Vector3(0, 0, -10));
 		go.tag = "MainCamera";
 		Camera cam = go.AddComponent<Camera>();
-		cam.orthographic = true;
 		cam.orthographicSize = 5;
 		return cam;
 	}

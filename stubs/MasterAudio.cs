@@ -9,14 +9,11 @@ namespace DarkTonic.MasterAudio
 		public float volume = 1;
 	}
 
-	/// <summary>One PlaySound call: the group, its bus (null if unrouted) and the volumes at the time.</summary>
+	/// <summary>One PlaySound call: the group, its bus (null if unrouted), and whether it still plays (StopBus stops it).</summary>
 	public class PlayedSound
 	{
 		public string SoundGroup;
 		public string Bus;
-		public float VolumePercentage;
-		public float BusVolume;
-		public float MasterVolume;
 		public bool IsPlaying = true;
 	}
 
@@ -57,9 +54,6 @@ namespace DarkTonic.MasterAudio
 			{
 				SoundGroup = soundGroupName,
 				Bus = busName,
-				VolumePercentage = volumePercentage,
-				BusVolume = busName != null ? GrabBusByName(busName).volume : 1,
-				MasterVolume = MasterVolumeLevel,
 			});
 		}
 

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		/// <summary>Half the height of the view, in world units.</summary>
 		public float orthographicSize = 5f;
 

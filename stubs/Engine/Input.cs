@@ -19,17 +19,13 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 
-		public Touch(Vector2 position, TouchPhase phase, int fingerId = 0, Vector2 deltaPosition = default)
+		public Touch(Vector2 position, TouchPhase phase)
 		{
 			this.position = position;
 			this.phase = phase;
-			this.fingerId = fingerId;
-			this.deltaPosition = deltaPosition;
 		}
 	}
 

@@ -34,23 +34,14 @@ namespace UnityEngine
 		public string text = "";
 	}
 
-	/// <summary>Counts what it was asked to do: particles emitted and plays.</summary>
+	/// <summary>Takes what it is asked to do (emit, play, stop) and draws nothing.</summary>
 	public class ParticleSystem : Component
 	{
-		public int emittedCount;
-		public int playCount;
+		public void Emit(int count) { }
 
-		public void Emit(int count) { emittedCount += count; }
-
-		public void Play(bool withChildren = true)
-		{
-			foreach (ParticleSystem p in Family(withChildren))
-				p.playCount++;
-		}
+		public void Play(bool withChildren = true) { }
 
 		public void Stop() { }
-
-		ParticleSystem[] Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
 	}
 
 	public class Canvas : Behaviour { }

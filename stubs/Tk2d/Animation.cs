@@ -3,19 +3,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>A clip played once (none of the game's clips loops).</summary>
 [Serializable]
 public class tk2dSpriteAnimationClip
 {
-	public enum WrapMode
-	{
-		Loop,
-		Once
-	}
-
 	public string name = "";
 	public float fps = 30;
 	public int frameCount = 1;
-	public WrapMode wrapMode = WrapMode.Once;
 
 	/// <summary>Seconds one pass of the clip takes.</summary>
 	public float Length
@@ -37,7 +31,7 @@ public class tk2dSpriteAnimation : MonoBehaviour
 
 /// <summary>
 /// Plays clips from its Library, advancing in Update by Time.deltaTime (only while enabled and
-/// active). A clip that does not loop stops on its last frame and raises AnimationCompleted.
+/// active). A clip stops at its end and raises AnimationCompleted.
 /// </summary>
 public class tk2dSpriteAnimator : MonoBehaviour
 {
@@ -46,7 +40,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public event Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
 	public tk2dSpriteAnimationClip CurrentClip { get; private set; }
-	public int CurrentFrame { get; private set; }
 	public float ClipTime { get; private set; }
 	public bool Playing { get; private set; }
 
@@ -75,8 +68,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	{
 		CurrentClip = clip;
 		Playing = clip != null;
-		CurrentFrame = clip != null ? Mathf.Clamp(frame, 0, Math.Max(clip.frameCount - 1, 0)) : 0;
-		ClipTime = clip != null && clip.fps > 0 ? CurrentFrame / clip.fps : 0;
+		ClipTime = clip != null && clip.fps > 0 ? Mathf.Clamp(frame, 0, Math.Max(clip.frameCount - 1, 0)) / clip.fps : 0;
 	}
 
 	public void Stop()
@@ -92,25 +84,13 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		}
 		tk2dSpriteAnimationClip clip = CurrentClip;
 		ClipTime += Time.deltaTime;
-		if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop)
-		{
-			if (clip.Length > 0)
-			{
-				ClipTime %= clip.Length;
-			}
-			CurrentFrame = clip.frameCount > 0 ? (int)(ClipTime * clip.fps) % clip.frameCount : 0;
-			return;
-		}
 		if (ClipTime >= clip.Length)
 		{
-			CurrentFrame = Math.Max(clip.frameCount - 1, 0);
 			Playing = false;
 			if (AnimationCompleted != null)
 			{
 				AnimationCompleted(this, clip);
 			}
-			return;
 		}
-		CurrentFrame = (int)(ClipTime * clip.fps);
 	}
 }

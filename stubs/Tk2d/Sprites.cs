@@ -15,13 +15,12 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	}
 }
 
-/// <summary>A sprite: the name it was last set to, its color and scale. Its size is unitSize times scale.</summary>
+/// <summary>A sprite: the name it was last set to, its color and scale. Its size is one unit times scale.</summary>
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public string spriteName = "";
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
-	public Vector2 unitSize = Vector2.one;
 
 	/// <summary>Shows the named sprite.</summary>
 	public void SetSprite(string name)
@@ -38,7 +37,7 @@ public class tk2dBaseSprite : MonoBehaviour
 	/// <summary>Local bounds, centered on the sprite's origin.</summary>
 	public Bounds GetBounds()
 	{
-		return new Bounds(Vector3.zero, new Vector3(unitSize.x * scale.x, unitSize.y * scale.y, 0));
+		return new Bounds(Vector3.zero, new Vector3(scale.x, scale.y, 0));
 	}
 }
 

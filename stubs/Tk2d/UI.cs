@@ -34,25 +34,14 @@ static class Tk2dMessage
 	}
 }
 
-/// <summary>A tappable item. SimulateClick raises OnClick, OnClickUIItem and the click message.</summary>
+/// <summary>A tappable item. SimulateClick sends the click message (with the item).</summary>
 public class tk2dUIItem : MonoBehaviour
 {
 	public GameObject sendMessageTarget;
 	public string SendMessageOnClickMethodName = "";
 
-	public event Action OnClick;
-	public event Action<tk2dUIItem> OnClickUIItem;
-
 	public void SimulateClick()
 	{
-		if (OnClick != null)
-		{
-			OnClick();
-		}
-		if (OnClickUIItem != null)
-		{
-			OnClickUIItem(this);
-		}
 		Tk2dMessage.Send(sendMessageTarget, SendMessageOnClickMethodName, this);
 	}
 }
@@ -91,18 +80,12 @@ public class tk2dUIToggleButton : MonoBehaviour
 	}
 }
 
-/// <summary>
-/// Radio group over ToggleBtns. Changing SelectedIndex turns the matching button on and the others off,
-/// raises OnChange and sends the change message (with the group).
-/// </summary>
+/// <summary>A radio group's selected index. Changing SelectedIndex sends the change message (with the group).</summary>
 public class tk2dUIToggleButtonGroup : MonoBehaviour
 {
-	public tk2dUIToggleButton[] ToggleBtns = new tk2dUIToggleButton[0];
 	public int selectedIndex;
 	public GameObject sendMessageTarget;
 	public string SendMessageOnChangeMethodName = "";
-
-	public event Action<tk2dUIToggleButtonGroup> OnChange;
 
 	public int SelectedIndex
 	{
@@ -114,17 +97,6 @@ public class tk2dUIToggleButtonGroup : MonoBehaviour
 				return;
 			}
 			selectedIndex = value;
-			for (int i = 0; i < ToggleBtns.Length; i++)
-			{
-				if (ToggleBtns[i] != null)
-				{
-					ToggleBtns[i].isOn = i == value;
-				}
-			}
-			if (OnChange != null)
-			{
-				OnChange(this);
-			}
 			Tk2dMessage.Send(sendMessageTarget, SendMessageOnChangeMethodName, this);
 		}
 	}
