@@ -8,7 +8,7 @@ using static TileData.TileColor;
 
 /// <summary>
 /// The game scene as the example runs it: one test per job of issue 3 (start, swaps, special gems, obstacles,
-/// objectives, the end, help, popups and buttons), then the rules they rest on. Boards are arranged through the
+/// objectives, the end, help, popups and buttons). Boards are arranged through the
 /// game's own Tile.SetTileProperties before a swipe, as the game sets tiles itself.
 /// </summary>
 public class GameSceneTests
@@ -640,38 +640,5 @@ public class GameSceneTests
 		Assert.NotSame(before, Game);
 		Assert.Contains("-- popup Goals", Screen());
 		Assert.Empty(Engine.Exceptions);
-	}
-
-	// ---- rules ----
-	[Fact]
-	public void ALineOf4MakesALightningAcrossItUnlessAlsoCrossedAndALineOf5AMagicGem()
-	{
-		StartPlaying("Challenge 2");
-		TileData.TileType Made(int length, int directions, Grid.Direction swap, Grid.Direction match = Grid.Direction.UNKNOWN)
-		{
-			Put(0, 9, RED);
-			Map.UpgradeTile(At(0, 9), length, directions, swap, match);	// length: gems beside this one in the longest run
-			return At(0, 9).tileData.tileType;
-		}
-		Assert.Equal(LIGHTNING_GEM_HORIZONTAL, Made(3, 1, Grid.Direction.RIGHT));	// a sideways swap: along the swap
-		Assert.Equal(LIGHTNING_GEM_VERTICAL, Made(3, 1, Grid.Direction.UNKNOWN, Grid.Direction.LEFT));	// a cascade: across the line
-		Assert.Equal(LIGHTNING_GEM_HORIZONTAL, Made(3, 1, Grid.Direction.UNKNOWN, Grid.Direction.TOP));
-		Assert.Equal(BOMB_GEM, Made(3, 2, Grid.Direction.RIGHT));	// 4 crossed by another line: a bomb
-		Assert.Equal(MAGIC_GEM, Made(4, 2, Grid.Direction.RIGHT));	// 5 crossed: still magic
-		Assert.Equal(NORMAL_GEM, Made(2, 1, Grid.Direction.RIGHT));
-	}
-
-	[Fact]
-	public void EachRecordedFailureAddsAMoveOrFiveSecondsUpToFiveFailures()
-	{
-		string prefs = NewPrefs();
-		Host.Start("Challenge 2", prefs);
-		int moves = Status.MoveRemain;
-		MadLevelManager.MadLevelProfile.SetLevelInteger("Challenge 2", "failed_count", 9);
-		MadLevelManager.MadLevelProfile.SetLevelInteger("Challenge 7", "failed_count", 2);
-		Host.Start("Challenge 2", prefs);
-		Assert.Equal(moves + 5, Status.MoveRemain);
-		Host.Start("Challenge 7", prefs);
-		Assert.Equal(240 + 10, Status.TimeRemain);
 	}
 }

@@ -240,11 +240,7 @@ public class MenuSceneTests
 	[Fact]
 	public void MapEditorSavesTypedFieldsUnderOutputsAndLoadsAShippedMap()
 	{
-		string old = Directory.GetCurrentDirectory(), dir = NewPrefs();	// the prefs folder is the current one too
-		Directory.CreateDirectory(dir);
-		Directory.SetCurrentDirectory(dir);
-		try
-		{
+		MapFormatTests.InTempFolder(dir => {	// the prefs folder is the current one too
 			Host.Start("MapEditor", dir);
 			foreach (string c in new[] { "type TextWorld 2", "type TextLevel 3", "select LimitSelector 1", "type TextLimitCount 40",
 				"type TextMaxGemType 5", "type TextStar1 100", "type TextStar2 200", "type TextStar3 300",
@@ -261,12 +257,7 @@ public class MenuSceneTests
 			Assert.Equal(new[] { 1, 2 }, new[] { 0, 30 }.Select(i => Find<MapEditorController>().mapController.GridList[i].GetTile().tileData.tileHealth));
 			Assert.Equal(("30", "1 1 0", "00100100"), (ui.textLimitCount.Text, string.Join(" ", ui.textTreasures.Select(t => t.Text)), Marks(ui.collectableColMap)));
 			Assert.Empty(Engine.Exceptions);
-		}
-		finally
-		{
-			Directory.SetCurrentDirectory(old);
-			Directory.Delete(dir, true);
-		}
+		});
 	}
 
 	static string Dots(MapMoveController move) => string.Join(" ", move.nuts.Select(n => n.spriteName));
