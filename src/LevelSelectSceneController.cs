@@ -37,6 +37,7 @@ public class LevelSelectSceneController : MonoBehaviour
     public void ShowMoreApp()
     {
         PelleTecMoreAppController.instance.ShowSmartMoreApp();
+        moreAppView.SetActive(true);
     }
 
     public void ReturnHome()

@@ -34,7 +34,7 @@ public class PelleTecMoreAppController
 {
 	public static readonly PelleTecMoreAppController instance = new PelleTecMoreAppController();
 
-	/// <summary>Nothing ever loads, so the more-app view is never offered.</summary>
+	/// <summary>Loaded only when the host's `ads loaded` sets it; until then the more-app view is never offered.</summary>
 	public bool isLoaded;
 
 	public void ShowSmartMoreApp()
