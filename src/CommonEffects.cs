@@ -16,7 +16,7 @@ public class CommonEffects
         if (root == null) return;
         List<Grid> affectedGridList = new List<Grid>();
 
-        for (Grid target = root.GetGridInDir(direction); target != null; target = target.GetGridInDir(direction))
+        for (Grid target = root.GetGridInDir(direction); target != null && target != root; target = target.GetGridInDir(direction))
             affectedGridList.Add(target);
 
         float SCALED = 0.05f;
@@ -80,7 +80,7 @@ public class CommonEffects
         effectBearer.transform.rotation = Quaternion.AngleAxis(rotationZ, Vector3.forward);
         // Each half of the ping-pong scale cycle takes half the flight time.
         LeanTween.scale(effectBearer, new Vector3(4,1,1),duration/2).setLoopPingPong();
-        LeanTween.move(effectBearer.gameObject, toPosition, duration).setOnComplete(() => { ObjectManager.Instance.ReturnUnknownThings(effectBearer); });
+        LeanTween.move(effectBearer.gameObject, toPosition, duration).setOnComplete(() => { LeanTween.cancel(effectBearer); ObjectManager.Instance.ReturnUnknownThings(effectBearer); });
     }
 
 
@@ -93,7 +93,7 @@ public class CommonEffects
         if (root == null) return;
         List<Grid> affectedGridList = new List<Grid>();
 
-        for (Grid target = root.GetGridInDir(direction); target != null; target = target.GetGridInDir(direction))
+        for (Grid target = root.GetGridInDir(direction); target != null && target != root; target = target.GetGridInDir(direction))
             affectedGridList.Add(target);
 
         // With modifier 1 the tiles fire at 0.15 s, 0.25 s, and so on.

@@ -411,10 +411,13 @@ public class Grid : MonoBehaviour {
 			return 0f;
 		}
 		tile.isMoving = true;
-		// Cancelling the running move tween stops an earlier move from finishing later and
-		// overriding this one.
+		// Cancelling the running move tween and its finishing call stops an earlier move from
+		// finishing later and overriding this one.
 		if(tile.moveAction != null) {
 			LeanTween.cancel(tile.gameObject, tile.moveAction.id);
+		}
+		if(tile.moveFinishAction != null) {
+			LeanTween.cancel(tile.gameObject, tile.moveFinishAction.id);
 		}
 		// Grids in processingGrids count as still moving until FinishMoving removes them.
 		if (!mapController.processingGrids.Contains(this)) {
@@ -473,7 +476,7 @@ public class Grid : MonoBehaviour {
 		}
 
 		// finish movement
-		LeanTween.delayedCall(tile.gameObject, time + moreDelay, () => {
+		tile.moveFinishAction = LeanTween.delayedCall(tile.gameObject, time + moreDelay, () => {
 			tile.isMoving = false;
 		});
 		// Returns 0 when there is no tile.

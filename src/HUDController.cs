@@ -63,6 +63,7 @@ public class HUDController : MonoBehaviour {
                 float percent = (float)GameManager.Instance.GetStarRequire(l) / (float)((GameManager.Instance.GetStarRequire(2) * 110 / 100) + 1);
                 starPercents[l] = percent;
                 imageStars[l].SetSprite("star-time-1");
+                imageStarsBase[l].gameObject.SetActive(true);
                 // Each star marker sits at its fraction of the bar's width.
                 imageStarsBase[l].transform.localPosition = new Vector3(percent * starBar.GetBounds().size.x, 0, 0);
             }

@@ -134,6 +134,8 @@ public class InputControlMatch3 : IGameInputControl
         Vector3 tmpV3t = new Vector3(grid2.transform.position.x, grid2.transform.position.y, grid2.transform.position.z + -0.2f);
         Tile tile1 = grid1.GetTile();
         Tile tile2 = grid2.GetTile();
+        grid1.SetTile(null);
+        grid2.SetTile(null);
         if (tile1 != null) {
             grid2.SetTile(tile1);
             grid2.MoveTileToCenter(GameConsts.SWAP_DURATION, Tile.MoveFinishType.SWAP);
@@ -155,6 +157,8 @@ public class InputControlMatch3 : IGameInputControl
                 mapController.isSwapping = false;
             } else {
                 AudioController.PlaySFX("sfx_unswap");
+                grid1.SetTile(null);
+                grid2.SetTile(null);
                 if (tile1 != null) {
                     grid1.SetTile(tile1);
                     grid1.MoveTileToCenter(GameConsts.SWAP_DURATION, Tile.MoveFinishType.SWAP);

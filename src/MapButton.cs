@@ -39,8 +39,6 @@ public class MapButton : MonoBehaviour {
 
 		isUnlocked = !MadLevelManager.MadLevelProfile.IsLocked(mapName);
 
-		isUnlocked = true;
-
 		selectedLevelName = mapName;
 
 		bool star1 = MadLevelManager.MadLevelProfile.GetLevelBoolean(mapName, "star_"+1, false);

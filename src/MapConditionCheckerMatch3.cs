@@ -381,6 +381,12 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
             return true;
         }
 
+        // With one cell empty only a colour match makes the swap execute.
+        if (t1 == null || t2 == null)
+        {
+            return false;
+        }
+
         // test special gem swap
         if (t1.isSpecialActivable && t2.isSpecialActivable)
         {

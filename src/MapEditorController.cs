@@ -63,8 +63,9 @@ public class MapEditorController : MonoBehaviour
                 mapEditorUI.GetLevelID()),
                 currentMapData);
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogError("Map not saved: " + e.Message);
         }
     }
 

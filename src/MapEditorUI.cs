@@ -85,7 +85,10 @@ public class MapEditorUI : MonoBehaviour
     public int GetMaxGemType()
     {
         int max = 6;
-        int.TryParse(textMaxGemType.Text, out max);
+        if (!int.TryParse(textMaxGemType.Text, out max))
+        {
+            max = 6;
+        }
         return max;
     }
 

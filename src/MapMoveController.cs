@@ -63,8 +63,9 @@ public class MapMoveController : MonoBehaviour {
 		}
 		else if(Input.GetMouseButtonUp(0))
 		{
-			// A plain tap leaves the state as CLICK, so no snap happens.
-			if(mousestate == MouseState.MOVE)
+			// A plain tap leaves the state as CLICK and the page at rest, so no snap happens. A
+			// slow drag leaves the state as CLICK too, and snaps.
+			if(mousestate == MouseState.MOVE || (mousestate == MouseState.CLICK && ButtonParent.localPosition.x != FixPosX[GroupIndex]))
 			{
 				MoveParent();
 			}

@@ -112,6 +112,10 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker
     public bool ProcessChecker(bool fakeSwap = false)
     {
         bool hasMatch = false;
+        if (isCompleted)
+        {
+            return false;
+        }
 
         for (int q = 0; q < mapController.GridList.Count; q++)
         {

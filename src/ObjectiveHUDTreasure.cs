@@ -46,9 +46,9 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD {
 					treasureCounter[i].gameObject.SetActive(false);
 				}
 				
-				// The text always starts at "0/N". UpdateStep rebuilds it from the remaining count
+				// The text shows the collected count; UpdateStep rebuilds it from the remaining count
 				// kept in HUDCounter.
-				treasureCounter[i].text = "0/" +(objectiveChecker.TreasureRequired[i]);
+				treasureCounter[i].text = (objectiveChecker.TreasureRequired[i] - treasureRemain) + "/" +(objectiveChecker.TreasureRequired[i]);
 				HUDCounter[i] = treasureRemain;
 			}
 		}

@@ -13,6 +13,7 @@ public class Tile : MonoBehaviour {
 	public MeshRenderer enhancementMeshRenderer;
 	public Transform tileEffect;
 	public LTDescr moveAction;
+	public LTDescr moveFinishAction;
 
 	public TileData tileData;
 	public int Id;
@@ -112,6 +113,7 @@ public class Tile : MonoBehaviour {
 		isDroppable = false;
 		isSwappable = false;
 		isDestroyable = false;
+		isSensitive = false;
 		isSpecialActivable = false;
 		switch (gtype) {
 		case TileData.TileType.NOT_REAL:
@@ -298,6 +300,7 @@ public class Tile : MonoBehaviour {
 			// effect before a new one is fetched.
 			if (!tileEffect.name.Equals(name)) {
 				ObjectManager.Instance.ReturnBundleEffect (tileEffect.gameObject);
+				tileEffect = null;
 			} else {
 				process = false;
 			}

@@ -69,6 +69,7 @@ public class TileManagerMatch3 {
                         targetProperty = new TileData();
                         targetProperty.tileColor = GetRandomTileColor();
                         targetProperty.tileType  = TileData.TileType.NORMAL_GEM;
+                        targetProperty.tileHealth = 1;
                     }
                 }
             } else {

@@ -305,7 +305,7 @@ public class TileSpawnerGravity : ITileSpawner {
                         // block any sub-power tile moving situation
                         Grid sPowGrid = sPowerGrid.GetGridInDir(direction);
                         bool subFlag = true;
-                        while(sPowGrid != null) {
+                        while(sPowGrid != null && sPowGrid != sPowerGrid) {
                             if(sPowGrid.GetTile()!=null) {
                                 if(sPowGrid.GetTile().isMoving) {
                                     subFlag = false;

@@ -235,6 +235,7 @@ public class GameSceneTests
 		}
 		Line(LIGHTNING_GEM_VERTICAL);
 		Assert.All(Enumerable.Range(0, 10), y => Assert.True(Cleared(2, y)));
+		Assert.DoesNotContain(ObjectManager.Instance.BundleEffectList, e => e.name == "stripe" && LeanTween.isTweening(e));	// its pulse stops when pooled
 		Line(LIGHTNING_GEM_HORIZONTAL);
 		Assert.All(Enumerable.Range(0, 8), x => Assert.True(Cleared(x, 7)));
 		Line(BOMB_GEM);
@@ -336,6 +337,14 @@ public class GameSceneTests
 		Host.Do("swipe 1 3 left");
 		Settle();
 		Assert.Equal(NORMAL_GEM, At(0, 0).tileData.tileType);
+
+		Paint();
+		Put(3, 0, Base(3, 0));	// the stone of 1 at 3,0 made a gem, which a clear beside no longer hits
+		Tile gem = At(3, 0);
+		Put(2, 1, PURPLE); Put(3, 1, PURPLE); Put(4, 2, PURPLE);
+		Host.Do("swipe 4 2 down");
+		Settle();
+		Assert.Same(gem, At(3, 0));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -384,6 +393,9 @@ public class GameSceneTests
 		Settle();
 		Host.Do("wait 0.5");
 		Assert.All(new[] { (5, 7), (5, 8), (5, 9), (6, 7), (6, 9), (7, 7), (7, 8), (7, 9) }, c => Assert.Equal(GridData.GridModType.FROSTED_GRID, Mods(c.Item1, c.Item2).Item1));
+		Put(0, 0, PURPLE, ICE_BOMB_GEM, 3);
+		Put(0, 0, PURPLE);	// a gem again: its countdown label goes back to the pool
+		Assert.Null(At(0, 0).tileEffect);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -273,6 +273,9 @@ public class MenuSceneTests
 				Host.Do(c);
 			string[] lines = File.ReadAllLines("Outputs/ChallengeMaps/map2-3.txt");
 			Assert.Equal(("0\t1\t40\t5\t100\t200\t300", "2,4,0,0"), (lines[0], lines[3]));
+			Host.Do("type TextMaxGemType x");	// not a number: the default 6
+			Host.Do("press Save");
+			Assert.StartsWith("0\t1\t40\t6\t", File.ReadAllLines("Outputs/ChallengeMaps/map2-3.txt")[0]);
 
 			Host.Do("type TextWorld 1");
 			Host.Do("type TextLevel 3");
@@ -309,6 +312,9 @@ public class MenuSceneTests
 		foreach (string c in new[] { "mouse 400 600 down", "mouse 300 600 down", "mouse 300 600 up", "wait 0.6" })
 			Host.Do(c);	// 100 pixels: less than a unit, back to page 0
 		Assert.Equal((0f, 0), (strip.localPosition.x, PlayerPrefs.GetInt("world0", 0)));
+		foreach (string c in new[] { "mouse 400 600 down", "mouse 399 600 down", "mouse 398 600 down", "mouse 398 600 up", "wait 0.6" })
+			Host.Do(c);	// a slow drag, under the per-frame threshold, snaps back too
+		Assert.Equal(0f, strip.localPosition.x);
 
 		Host.Do("mouse 500 600 down");
 		Host.Do("mouse 244 600 down");	// two units left
@@ -320,10 +326,13 @@ public class MenuSceneTests
 		Assert.Equal(-WorldMapScene.PageWidth, strip.localPosition.x, 3);
 
 		MadLevelProfile.SetLevelBoolean("Challenge 5", "star_2", true);
+		MadLevelProfile.SetLocked("Challenge 5", false);
 		Host.Start("WorldMap", prefs);
 		Assert.Equal(-WorldMapScene.PageWidth, MapMoveController.controller.ButtonParent.localPosition.x, 3);
 		MapButton five = Object.FindObjectsOfType<MapButton>().First(b => b.mapId == 5);
 		Assert.Equal(("5", "icon2"), (five.textLevelName.text, five.render.spriteName));
+		Host.Do("press Map6");	// still locked
+		Assert.Equal(("WorldMap", "icon4"), (Engine.CurrentScene, Object.FindObjectsOfType<MapButton>().First(b => b.mapId == 6).render.spriteName));
 		Host.Do("press Map5");
 		Assert.Equal(("GameScene", "Challenge 5"), (Engine.CurrentScene, MadLevel.currentLevelName));
 		Assert.Empty(Engine.Exceptions);
