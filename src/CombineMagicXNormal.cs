@@ -5,7 +5,7 @@ public class CombineMagicXNormal
 {
     /// <summary>
     /// Clears the magic tile first, then strikes each eligible tile of the given colour in turn,
-    /// 0.2 s apart. Play is held until the last strike is due.
+    /// 0.2 s apart. Play is held until the last strike lands, 0.2 s after it starts.
     /// </summary>
     public static void Active(MapController mapController, Tile magicTile, TileData.TileColor color)
     {
@@ -35,7 +35,7 @@ public class CombineMagicXNormal
         }
         // Raised only after the empty-list return, so no eligible tiles means nothing is held.
         GameplayController.instance.gameInterceptorCount++;
-        LeanTween.delayedCall(executionDelay, delegate ()
+        LeanTween.delayedCall(executionDelay + 0.2f, delegate ()
         {
             LeanTween.delayedCall(0.5f, () => { mapController.SetDimscreenControl(false); });
             GameplayController.instance.SetExecutionDelay(0.03f);

@@ -50,6 +50,7 @@ public class GameMessageManager : MonoBehaviour
 		if (popupStack.Count > 0)
 		{
 			float time = popupStack[popupStack.Count - 1].OnHide();
+			animationTime = time;
             
 			LeanTween.delayedCall(time, () =>
           {
@@ -108,13 +109,15 @@ public class GameMessageManager : MonoBehaviour
 		if (popupStack.Count > 0)
 		{
 			// Only the top popup gets OnHide. The rest are dropped from the stack without a hide
-			// call, and the black screen stays until the hide time ends.
+			// call, and the black screen stays until the hide time ends, or while a popup shown
+			// meanwhile is open.
 			float time = popupStack[popupStack.Count - 1].OnHide();
 			popupStack.Clear();
 			
 			LeanTween.delayedCall(time, () =>
 	        {
-				blackScreen.SetActive(false);  
+				if (popupStack.Count == 0)
+					blackScreen.SetActive(false);  
 	        });
 			
 	        return time;	         		

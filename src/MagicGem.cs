@@ -34,6 +34,8 @@ public class MagicGem {
     /// </summary>
     public static float OnClear(Tile tile) {
         float timeEffect = 0.3f;
+        // Stops the endless pulse, which would otherwise keep setting the scale.
+        LeanTween.cancel(tile.gameObject);
         LeanTween.scale(tile.gameObject, new Vector3(0, 0, 1), timeEffect);
         return timeEffect;
     }

@@ -72,8 +72,8 @@ public class MapSelectHelper : MonoBehaviour {
 	public void PrevIndex(){
 		currentIndex --;
 		if(currentIndex <0){
-			// Wraps around to the last marker.
-			currentIndex = markerList.Count-1;
+			// Wraps around to the last entry.
+			currentIndex = mapPositionDatabase.data.Count-1;
 		}
 		ReloadMarker();
 	}

@@ -123,6 +123,6 @@ public class NoMoreMoveBottle : MonoBehaviour {
 				// too.
 				tileList.Clear();
 			});
-		return 0.5f;
+		return 0.55f;
 	}
 }
