@@ -111,11 +111,11 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker
     /// </summary>
     public bool ProcessChecker(bool fakeSwap = false)
     {
-        bool hasMatch = false;
         if (isCompleted)
         {
             return false;
         }
+        bool hasMatch = false;
 
         for (int q = 0; q < mapController.GridList.Count; q++)
         {
