@@ -35,7 +35,6 @@ public class CombineMagicXBomb{
             executionTime += effTime;
 
             Vector3 rootPostion = MagicTile.transform.position + new Vector3 (0, 0, -1);
-            Vector3 lastPosition = targetTile.transform.position + new Vector3(0, 0, -1);
             LeanTween.delayedCall (launchTime, () => {
 
                 AudioController.PlaySFX("sfx_throw");
@@ -152,7 +151,7 @@ public class CombineMagicXBomb{
         }
 
         //limit to 6 gems
-        while (elegibleTileList.Count > 6) {
+        while (elegibleTileList.Count > GameConsts.MULTIPLIER_MAX_SPECIAL_TILE_CONVERT) {
             // This removes random entries, so which six survive is random; lists of six or fewer
             // are kept whole.
             elegibleTileList.RemoveAt (Random.Range (0, elegibleTileList.Count));

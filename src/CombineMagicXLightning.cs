@@ -14,104 +14,103 @@ public class CombineMagicXLightning
 		// stands at the swap.
 		List<Tile> coloredTiles = CombineMagicXLightning.GetElegibleTileList(mapController, LightningTile.tileData.tileColor);
 		mapController.ExecuteTile(MagicTile, MagicTile.grid, true, true);
-		float num = 0f;
+		float maximumExecutionTime = 0f;
 		// Starts one step below zero so the first launch gets a delay of 0, then each later launch
 		// is 0.05 s after the previous.
-		float num2 = -0.05f;
+		float launchTime = -0.05f;
 		for (int i = 0; i < coloredTiles.Count; i++)
 		{
 			Tile targetTile = coloredTiles[i];
 			if (!targetTile.isMoving && !targetTile.isOnClearingProcess)
 			{
-				num2 += 0.05f;
-				float num3 = num2;
+				launchTime += 0.05f;
+				float executionTime = launchTime;
 				float effTime = 1.5f;
 				// A tile converts 0.3 s after its bullet lands: for the third launch, 0.1 + 1.5 +
 				// 0.3 = 1.9 s.
-				num3 += effTime;
+				executionTime += effTime;
 				Vector3 rootPostion = MagicTile.transform.position + new Vector3(0f, 0f, -1f);
-				Vector3 vector = targetTile.transform.position + new Vector3(0f, 0f, -1f);
-				LeanTween.delayedCall(num2, delegate()
+				LeanTween.delayedCall(launchTime, delegate()
 				{
 					AudioController.PlaySFX("sfx_throw");
-					GameObject bundleEffect = ObjectManager.Instance.GetBundleEffect("magicBullet");
+					GameObject bullet = ObjectManager.Instance.GetBundleEffect("magicBullet");
 					// Aims at the tile's position when the bullet is fired, kept at the launch
 					// depth.
-					Vector3 b = new Vector3(targetTile.transform.position.x, targetTile.transform.position.y, rootPostion.z);
-					Vector3 b2 = new Vector3(0f, 0f, -1f);
-					bundleEffect.transform.position = rootPostion + b2;
-					TrailingBullet component = bundleEffect.GetComponent<TrailingBullet>();
-					component.SetSpriteVisible(true);
-					component.SetParticleEmit(true);
-					component.SetTrailEmit(true);
-					float num4 = b.x - rootPostion.x;
-					float num5 = b.y - rootPostion.y;
-					float num6 = UnityEngine.Random.Range(-4f, 4f);
-					float num7 = UnityEngine.Random.Range(-4f, 4f);
+					Vector3 pos = new Vector3(targetTile.transform.position.x, targetTile.transform.position.y, rootPostion.z);
+					Vector3 offsetPosition = new Vector3(0f, 0f, -1f);
+					bullet.transform.position = rootPostion + offsetPosition;
+					TrailingBullet bulletControler = bullet.GetComponent<TrailingBullet>();
+					bulletControler.SetSpriteVisible(true);
+					bulletControler.SetParticleEmit(true);
+					bulletControler.SetTrailEmit(true);
+					float dx = pos.x - rootPostion.x;
+					float dy = pos.y - rootPostion.y;
+					float randomX = UnityEngine.Random.Range(-4f, 4f);
+					float randomY = UnityEngine.Random.Range(-4f, 4f);
 					// The control point lies past the target by 30% of the launch-to-target
 					// offset, plus up to 4 units of random jitter, and is clamped to ±4.2 by ±5.5
 					// so the arc stays within that range.
-					float x = b.x + num4 * 0.3f + num6;
-					float y = b.y + num5 * 0.3f + num7;
-					float num8 = 4.2f;
-					float num9 = 5.5f;
-					if (x > num8)
+					float x = pos.x + dx * 0.3f + randomX;
+					float y = pos.y + dy * 0.3f + randomY;
+					float xmax = 4.2f;
+					float ymax = 5.5f;
+					if (x > xmax)
 					{
-						x = num8;
+						x = xmax;
 					}
-					if (x < -num8)
+					if (x < -xmax)
 					{
-						x = -num8;
+						x = -xmax;
 					}
-					if (y > num9)
+					if (y > ymax)
 					{
-						y = num9;
+						y = ymax;
 					}
-					if (y < -num9)
+					if (y < -ymax)
 					{
-						y = -num9;
+						y = -ymax;
 					}
-					Vector3 vector2 = new Vector3(x, y, rootPostion.z);
+					Vector3 control = new Vector3(x, y, rootPostion.z);
 					// The end points are doubled because the spline uses its first and last
 					// entries only as control points.
 					Vector3[] path = new Vector3[]
 					{
 						rootPostion,
 						rootPostion,
-						vector2,
-						b,
-						b
+						control,
+						pos,
+						pos
 					};
-					LeanTween.moveSpline(bundleEffect.gameObject, path, effTime).setOnComplete(delegate()
+					LeanTween.moveSpline(bullet.gameObject, path, effTime).setOnComplete(delegate()
 					{
-						component.SetSpriteVisible(false);
-						component.SetParticleEmit(false);
-						component.SetTrailEmit(false);
+						bulletControler.SetSpriteVisible(false);
+						bulletControler.SetParticleEmit(false);
+						bulletControler.SetTrailEmit(false);
 						// The pooled effect is returned 1.5 s after the bullet hides, giving
 						// particles and trail time to fade.
 						LeanTween.delayedCall(1.5f, delegate()
 						{
-							ObjectManager.Instance.ReturnBundleEffect(bundleEffect);
-							component.SetSpriteVisible(true);
+							ObjectManager.Instance.ReturnBundleEffect(bullet);
+							bulletControler.SetSpriteVisible(true);
 						});
 					});
 				});
-				num3 += 0.3f;
-				LeanTween.delayedCall(num3, delegate()
+				executionTime += 0.3f;
+				LeanTween.delayedCall(executionTime, delegate()
 				{
 					targetTile.SetTileProperties((UnityEngine.Random.Range(0, 2) != 0) ? TileData.TileType.LIGHTNING_GEM_HORIZONTAL : TileData.TileType.LIGHTNING_GEM_VERTICAL, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);
 					AudioController.PlaySFX("sfx_makeprop");
 				});
-				if (num3 > num)
+				if (executionTime > maximumExecutionTime)
 				{
-					num = num3;
+					maximumExecutionTime = executionTime;
 				}
 			}
 		}
 		// Held until the last conversion; the count must be released in the delayed callback or
 		// play stays blocked.
 		GameplayController.instance.gameInterceptorCount++;
-		LeanTween.delayedCall(num, delegate()
+		LeanTween.delayedCall(maximumExecutionTime, delegate()
 		{
 			GameplayController.instance.SetExecutionDelay(0.03f);
 			GameplayController.instance.gameInterceptorCount--;
@@ -140,7 +139,7 @@ public class CombineMagicXLightning
 		}
 
 		// Trims to at most six tiles, removing random ones so the survivors are a random pick.
-		while (6 < list.Count)
+		while (GameConsts.MULTIPLIER_MAX_SPECIAL_TILE_CONVERT < list.Count)
 		{
 			list.RemoveAt(UnityEngine.Random.Range(0, list.Count));
 		}

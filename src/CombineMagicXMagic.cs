@@ -8,29 +8,29 @@ public class CombineMagicXMagic
 {
 	public static void Active(MapController mapController, Tile MagicTile1, Tile MagicTile2)
 	{
-		List<Tile> list = CombineMagicXMagic.GetElegibleTileList(mapController);
+		List<Tile> coloredTiles = CombineMagicXMagic.GetElegibleTileList(mapController);
 		mapController.ExecuteTile(MagicTile1, MagicTile1.grid, true, true);
 		mapController.ExecuteTile(MagicTile2, MagicTile2.grid, true, true);
 		GameObject bundleEffect = ObjectManager.Instance.GetBundleEffect("blackhole");
 		bundleEffect.transform.position = mapController.transform.position;
-		float num = 0f;
-		for (int i = 0; i < list.Count; i++)
+		float maximumPullTime = 0f;
+		for (int i = 0; i < coloredTiles.Count; i++)
 		{
-			Tile targetTile = list[i];
+			Tile targetTile = coloredTiles[i];
 			if (!targetTile.isMoving && !targetTile.isOnClearingProcess)
 			{
-				float num3 = 0f;
-				// num3 is a by-ref output this method does not read.
-				float num2 = CommonEffects.PreConvertingEffect(mapController.transform.localScale.x, targetTile.transform, bundleEffect.transform, ref num3);
-				num2 += 1f;
-				num = ((num2 <= num) ? num : num2);
+				float range = 0f;
+				// The range is a by-ref output this method does not read.
+				float pullTime = CommonEffects.PreConvertingEffect(mapController.transform.localScale.x, targetTile.transform, bundleEffect.transform, ref range);
+				pullTime += 1f;
+				maximumPullTime = ((pullTime <= maximumPullTime) ? maximumPullTime : pullTime);
 				// Parenting to the vortex makes moving to the local origin send the tile to its
 				// centre.
 				targetTile.transform.SetParent(bundleEffect.transform);
 				targetTile.transform.localPosition = new Vector3(targetTile.transform.localPosition.x, targetTile.transform.localPosition.y, -1f);
 				LeanTweenType ease = LeanTweenType.easeInOutSine;
-				LeanTween.scale(targetTile.gameObject, new Vector3(0.3f, 0.3f, 1f), num2).setEase(ease);
-				LeanTween.moveLocal(targetTile.gameObject, new Vector3(0f, 0f, -1f), num2).setEase(ease).setOnUpdate(delegate(Vector2 vector2)
+				LeanTween.scale(targetTile.gameObject, new Vector3(0.3f, 0.3f, 1f), pullTime).setEase(ease);
+				LeanTween.moveLocal(targetTile.gameObject, new Vector3(0f, 0f, -1f), pullTime).setEase(ease).setOnUpdate(delegate(Vector2 vector2)
 				{
 					// Resets rotation every frame so the tile does not spin with the vortex.
 					targetTile.transform.eulerAngles = Vector3.zero;
@@ -49,12 +49,12 @@ public class CombineMagicXMagic
 		GameplayController.instance.gameInterceptorCount++;
 		// Waits for the longest pull, plus 1 s, before hiding the vortex and releasing the
 		// interceptor count.
-		LeanTween.delayedCall(num, delegate()
+		LeanTween.delayedCall(maximumPullTime, delegate()
 		{
-			Blackhole component = bundleEffect.GetComponent<Blackhole>();
-			if (component != null)
+			Blackhole blackhole = bundleEffect.GetComponent<Blackhole>();
+			if (blackhole != null)
 			{
-				component.HideBlackHole();
+				blackhole.HideBlackHole();
 			}
 			GameplayController.instance.SetExecutionDelay(0.03f);
 			GameplayController.instance.gameInterceptorCount--;

@@ -29,7 +29,7 @@ public class CommonEffects
             Tile targetTile = targetGrid.GetTile();
             // Every grid adds to the delay, empty or busy ones too, so timing stays proportional
             // to distance.
-            delay += SCALED * Grid.GetDropTimeModifierWithDirection(direction); ;
+            delay += SCALED * Grid.GetDropTimeModifierWithDirection(direction);
             if (targetTile != null && targetTile.isMoving == false && targetTile.isOnClearingProcess == false)
             {
                 LeanTween.delayedCall(targetTile.gameObject, delay, delegate ()
@@ -102,7 +102,7 @@ public class CommonEffects
         {
             Grid targetGrid = affectedGridList[i];
             Tile targetTile = targetGrid.GetTile();
-            delay += 0.10f * Grid.GetDropTimeModifierWithDirection(direction); ;
+            delay += GameConsts.SPEED_LIGHTNING_PROJECTILE_PER_GRID * Grid.GetDropTimeModifierWithDirection(direction);
             if (targetTile != null && targetTile.isMoving == false && targetTile.isOnClearingProcess == false)
             {
                 LeanTween.delayedCall(targetTile.gameObject, delay, delegate ()
@@ -160,7 +160,7 @@ public class CommonEffects
         float range = Vector2.Distance(new Vector2(rootTile.position.x, rootTile.position.y), new Vector2(targetTile.position.x, targetTile.position.y));
         range *= scaleRate;
 
-        float perTime = range / GameConsts.GRID_SIZE * 0.2f;
+        float perTime = range / GameConsts.GRID_SIZE * GameConsts.SPEED_PER_GRID;
         getRange = range;
         return perTime;
     }

@@ -47,10 +47,6 @@ public static class GameConsts
 
     public const float SPEED_SWAP_TILE = 0.19f;
     public const float SWAP_DURATION = SPEED_SWAP_TILE;
-    /// <summary>
-    /// CommonEffects hard-codes 0.1, 0.2 and 0.05 rather than reading these. Changing these values
-    /// alone leaves those effects unchanged.
-    /// </summary>
     public const float SPEED_LIGHTNING_PROJECTILE_PER_GRID = 0.1f;
     public const float SPEED_PER_GRID = 0.2f;
     public const float SPEED_DROP_TILE_EACH_STEP = 0.11f;

@@ -430,7 +430,6 @@ public class Grid : MonoBehaviour {
 			addPosition += new Vector3 (0, 0, -0.2f);
 			LeanTween.scale (tile.gameObject, new Vector3 (0.9f, 1.1f, 1f), 0.15f);
 			moreDelay = 0f;
-			float delay = 0.15f;
 			tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, -0.2f), time)
 				.setOnComplete (() => {
 					tile.moveAction = null;

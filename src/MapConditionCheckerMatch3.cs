@@ -422,21 +422,21 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
     /// <summary>
     /// Non-colored tiles never make a color match, and wildcards use their own rule.
     /// </summary>
-    public bool TestColorMatch(Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+    public bool TestColorMatch(Tile testTile, Grid targetGrid, Grid.Direction comeDir)
     {
-        if (testIile == null) return false;
+        if (testTile == null) return false;
 
-        if (!testIile.isColored)
+        if (!testTile.isColored)
         {
             return false;
         }
 
-        if (testIile.tileData.tileColor == TileData.TileColor.WILDCARD)
+        if (testTile.tileData.tileColor == TileData.TileColor.WILDCARD)
         {
-            return TestColorMatchWildCard(testIile, targetGrid, comeDir);
+            return TestColorMatchWildCard(testTile, targetGrid, comeDir);
         }
 
-        return TestColorMatchNormalTile(testIile, targetGrid, comeDir);
+        return TestColorMatchNormalTile(testTile, targetGrid, comeDir);
     }
 
     /// <summary>
@@ -445,7 +445,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
     /// another color, and the side in comeDir is skipped. Passes when some axis has at least two,
     /// since with the moved tile that makes three: one on each side, or two on one side.
     /// </summary>
-    private bool TestColorMatchNormalTile(Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+    private bool TestColorMatchNormalTile(Tile testTile, Grid targetGrid, Grid.Direction comeDir)
     {
         bool isTestPassed = false;
 
@@ -476,7 +476,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
                         break;
                     }
 
-                    if (Tile.checkSameColor(testIile, t))
+                    if (Tile.checkSameColor(testTile, t))
                     {
                         resultCount++;
                     }
@@ -511,7 +511,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
                         break;
                     }
 
-                    if (Tile.checkSameColor(testIile, t))
+                    if (Tile.checkSameColor(testTile, t))
                     {
                         resultCount++;
                     }
@@ -548,7 +548,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
     /// same color. Only two cells on one side are tested; a single tile on each side does not count
     /// here.
     /// </summary>
-    private bool TestColorMatchWildCard(Tile testIile, Grid targetGrid, Grid.Direction comeDir)
+    private bool TestColorMatchWildCard(Tile testTile, Grid targetGrid, Grid.Direction comeDir)
     {
         int maxResultCount = 0;
         int above3Count = 0;

@@ -1023,12 +1023,12 @@ public class MapController : MonoBehaviour
 
     public Grid GetGridAtXY(int x, int y)
     {
-        if (x < 0 || x > 7)
+        if (x < 0 || x > GameConsts.MAP_WIDTH - 1)
         {
             return null;
         }
 
-        if (y < 0 || y > 9)
+        if (y < 0 || y > GameConsts.MAP_HEIGHT - 1)
         {
             return null;
         }
@@ -1036,6 +1036,6 @@ public class MapController : MonoBehaviour
         // Tiles are stored column by column, ten rows per column: x runs 0 to 7 and y runs 0 to 9,
         // so (3, 4) maps to index 34. GridList must hold 80 grids in this order, or the lookup
         // returns the wrong grid.
-        return GridList[x * 10 + y];
+        return GridList[x * GameConsts.MAP_HEIGHT + y];
     }
 }

@@ -29,7 +29,7 @@ public class MapSerializer
         string gridSettingStr = string.Empty;
         // Each of the 80 cells becomes five integers: type, mod type, mod data, passive type,
         // passive data.
-        for (int i = 0; i < 80; i ++) {
+        for (int i = 0; i < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; i ++) {
             GridData _gd = data.GridTypeMap[i];
             gridSettingStr += (int)_gd.gridType + ",";
             gridSettingStr += (int)_gd.gridModType + ",";
@@ -41,7 +41,7 @@ public class MapSerializer
         string gemSettingStr = string.Empty;
         // Each gem becomes type,color,health. For example, a red NORMAL_GEM with health 1 is
         // written as "1,1,1".
-        for (int i = 0; i < 80; i++) {
+        for (int i = 0; i < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; i++) {
             TileData _td = data.PredefinedGems[i];
             gemSettingStr += (int)_td.tileType + ",";
             gemSettingStr += (int)_td.tileColor + ",";
@@ -116,19 +116,19 @@ public class MapSerializer
 
         // Grid and gem lines are read in step. Each needs 80 fields with five and three comma
         // parts. Otherwise the index exception ends in DeSerializeObject's fallback.
-        for (int i = 0; i < 80; i++) {
+        for (int i = 0; i < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; i++) {
             string[] gridInfo = gridList[i].Split(new char[] { ',' });
             GridData _gd = result.GridTypeMap[i];
-            (_gd.gridType) = (GridData.GridType)QuickIntCast(gridInfo[0]);
-            (_gd.gridModType) = (GridData.GridModType)QuickIntCast(gridInfo[1]);
-            (_gd.gridModData) = QuickIntCast(gridInfo[2]);
-            (_gd.gridPassiveModType) = (GridData.GridPassiveModType)QuickIntCast(gridInfo[3]);
-            (_gd.gridPassiveModData) = QuickIntCast(gridInfo[4]);
+            _gd.gridType = (GridData.GridType)QuickIntCast(gridInfo[0]);
+            _gd.gridModType = (GridData.GridModType)QuickIntCast(gridInfo[1]);
+            _gd.gridModData = QuickIntCast(gridInfo[2]);
+            _gd.gridPassiveModType = (GridData.GridPassiveModType)QuickIntCast(gridInfo[3]);
+            _gd.gridPassiveModData = QuickIntCast(gridInfo[4]);
             string[] gemInfo = gemList[i].Split(new char[] { ',' });
             TileData _td = result.PredefinedGems[i];
-            (_td.tileType) = (TileData.TileType)QuickIntCast(gemInfo[0]);
-            (_td.tileColor) = (TileData.TileColor)QuickIntCast(gemInfo[1]);
-            (_td.tileHealth) = QuickIntCast(gemInfo[2]);
+            _td.tileType = (TileData.TileType)QuickIntCast(gemInfo[0]);
+            _td.tileColor = (TileData.TileColor)QuickIntCast(gemInfo[1]);
+            _td.tileHealth = QuickIntCast(gemInfo[2]);
         }
 
         // Each tab field is one objective: the type first, then its arguments. For example,

@@ -19,61 +19,61 @@ public static class MapUtilities
         {
             case Grid.Direction.BOTTOM_LEFT:
             case Grid.Direction.BOTTOM:
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
-                    for (int xIndex = 0; xIndex < 8; xIndex++)
+                    for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
 
             case Grid.Direction.BOTTOM_RIGHT:
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
-                    for (int xIndex = 8 - 1; xIndex >= 0; xIndex--)
+                    for (int xIndex = GameConsts.MAP_WIDTH - 1; xIndex >= 0; xIndex--)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
 
             case Grid.Direction.TOP_LEFT:
             case Grid.Direction.TOP:
-                for (int yIndex = 10 - 1; yIndex >= 0; yIndex--)
+                for (int yIndex = GameConsts.MAP_HEIGHT - 1; yIndex >= 0; yIndex--)
                 {
-                    for (int xIndex = 0; xIndex < 8; xIndex++)
+                    for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
             case Grid.Direction.TOP_RIGHT:
-                for (int yIndex = 10 - 1; yIndex >= 0; yIndex--)
+                for (int yIndex = GameConsts.MAP_HEIGHT - 1; yIndex >= 0; yIndex--)
                 {
-                    for (int xIndex = 8 - 1; xIndex >= 0; xIndex--)
+                    for (int xIndex = GameConsts.MAP_WIDTH - 1; xIndex >= 0; xIndex--)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
 
             case Grid.Direction.LEFT:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    for (int yIndex = 0; yIndex < 10; yIndex++)
+                    for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
 
             case Grid.Direction.RIGHT:
-                for (int xIndex = 8 - 1; xIndex >= 0; xIndex--)
+                for (int xIndex = GameConsts.MAP_WIDTH - 1; xIndex >= 0; xIndex--)
                 {
-                    for (int yIndex = 0; yIndex < 10; yIndex++)
+                    for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
@@ -82,11 +82,11 @@ public static class MapUtilities
                 break;
 
             default:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    for (int yIndex = 0; yIndex < 10; yIndex++)
+                    for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                     {
-                        result.Add(xIndex * 10 + yIndex);
+                        result.Add(xIndex * GameConsts.MAP_HEIGHT + yIndex);
                     }
                 }
                 break;
@@ -109,83 +109,83 @@ public static class MapUtilities
         switch (direction)
         {
             case Grid.Direction.TOP_LEFT:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10 + 10 - 1);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT + GameConsts.MAP_HEIGHT - 1);
                 }
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
                     result.Add(0 + yIndex);
                 }
                 break;
             case Grid.Direction.BOTTOM_LEFT:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT);
                 }
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
                     result.Add(0 + yIndex);
                 }
                 break;
             case Grid.Direction.TOP_RIGHT:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10 + 10 - 1);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT + GameConsts.MAP_HEIGHT - 1);
                 }
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
-                    result.Add(70 + yIndex);
+                    result.Add((GameConsts.MAP_WIDTH - 1) * GameConsts.MAP_HEIGHT + yIndex);
                 }
                 break;
             case Grid.Direction.BOTTOM_RIGHT:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT);
                 }
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
-                    result.Add(70 + yIndex);
+                    result.Add((GameConsts.MAP_WIDTH - 1) * GameConsts.MAP_HEIGHT + yIndex);
                 }
                 break;
             case Grid.Direction.TOP:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10 + 10 - 1);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT + GameConsts.MAP_HEIGHT - 1);
                 }
                 break;
             case Grid.Direction.BOTTOM:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT);
                 }
                 break;
 
             case Grid.Direction.LEFT:
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
                     result.Add(0 + yIndex);
                 }
                 break;
 
             case Grid.Direction.RIGHT:
-                for (int yIndex = 0; yIndex < 10; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_HEIGHT; yIndex++)
                 {
-                    result.Add(70 + yIndex);
+                    result.Add((GameConsts.MAP_WIDTH - 1) * GameConsts.MAP_HEIGHT + yIndex);
                 }
                 break;
 
             case Grid.Direction.CENTER:
-                for (int yIndex = 0; yIndex < 80; yIndex++)
+                for (int yIndex = 0; yIndex < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; yIndex++)
                 {
                     result.Add(yIndex);
                 }
                 break;
 
             default:
-                for (int xIndex = 0; xIndex < 8; xIndex++)
+                for (int xIndex = 0; xIndex < GameConsts.MAP_WIDTH; xIndex++)
                 {
-                    result.Add(xIndex * 10);
+                    result.Add(xIndex * GameConsts.MAP_HEIGHT);
                 }
                 break;
         }

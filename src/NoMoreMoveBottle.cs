@@ -100,7 +100,6 @@ public class NoMoreMoveBottle : MonoBehaviour {
 
 	public float ReturnAllTilesToGrids(float delayTime)
 	{
-		float time = 1.0f;
 		LeanTween.delayedCall(
 			delayTime, 
 			()=>{

@@ -148,13 +148,13 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker
             int x = baseX + CheckList[i];
             int y = baseY + CheckList[i + 1];
             // Offsets are never negative after the shift, so only the upper edges need checking.
-            if (x >= 8 || y >= 10)
+            if (x >= GameConsts.MAP_WIDTH || y >= GameConsts.MAP_HEIGHT)
             {
                 return false;
             }
 
             // Uses the same x * 10 + y layout as MapUtilities.
-            Grid g = mapController.GridList[x * 10 + y];
+            Grid g = mapController.GridList[x * GameConsts.MAP_HEIGHT + y];
             Tile t = g.GetTile();
 
             // Moving tiles are rejected. TileKill marks matched tiles as moving, so another anchor

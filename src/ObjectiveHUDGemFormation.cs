@@ -99,8 +99,8 @@ public class ObjectiveHUDGemFormation : MonoBehaviour, IObjectiveHUD {
 
 		// Update tile position to align them in the center
 		float tileWidth = 6.3999996f * formationMap.transform.localScale.x / 2;
-		float offsetCol = (maxCol - minCol + 1) * 1.28f * formationMap.transform.localScale.x / 2;
-		float offsetRow = (maxRow - minRow + 1) * 1.28f * formationMap.transform.localScale.x / 2;
+		float offsetCol = (maxCol - minCol + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2;
+		float offsetRow = (maxRow - minRow + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2;
 		formationMap.transform.localPosition = new Vector3(tileWidth - offsetCol, tileWidth - offsetRow, 0);
 	}
 }

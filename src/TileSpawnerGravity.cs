@@ -133,7 +133,7 @@ public class TileSpawnerGravity : ITileSpawner {
                     int layerHeight = (processingGroup.Count-i+pos_alpha);
                     // Each layer is 1.28 local units, measured against the drop direction. The z
                     // of -0.2 keeps the tile in front of its grid.
-                    Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* 1.28f;
+                    Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* GameConsts.GRID_SIZE;
                     tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, -0.2f);
                     childGrid.SetTile(tile);
                     tileManager.TileSpawn(tile, null, skipQueued);
@@ -146,7 +146,7 @@ public class TileSpawnerGravity : ITileSpawner {
                     } else {
                         // The fall delay scales with distance. For example, 9 layers give 0.99s
                         // times the direction modifier.
-                        timePassed = layerHeight * 0.11f*Grid.GetDropTimeModifierWithDirection(direction);
+                        timePassed = layerHeight * GameConsts.SPEED_DROP_TILE_EACH_STEP*Grid.GetDropTimeModifierWithDirection(direction);
                         timePassed += childGrid.MoveTileToCenter(timePassed, Tile.MoveFinishType.BOUNCE);
                     }
                     totalTime = totalTime > timePassed? totalTime : timePassed;
@@ -185,7 +185,7 @@ public class TileSpawnerGravity : ITileSpawner {
                 tile.transform.SetParent(childGrid.transform, false);
                 tileManager.TileSpawn(tile, null, false);
                 int layerHeight = (processingGroup.Count-drop_src+pos_alpha);
-                Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* 1.28f;
+                Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* GameConsts.GRID_SIZE;
                 tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, -0.2f);
                 childGrid.SetTile(tile);
                 childGrid.MoveTileToCenter(0.19f, Tile.MoveFinishType.NO_ACTION);
@@ -270,7 +270,7 @@ public class TileSpawnerGravity : ITileSpawner {
             int layerHeight = step;
             // The fall time grows with the gap. For example, a 3-step gap takes 0.33s times the
             // direction modifier.
-            float timePassed = layerHeight * 0.11f*Grid.GetDropTimeModifierWithDirection(direction);
+            float timePassed = layerHeight * GameConsts.SPEED_DROP_TILE_EACH_STEP*Grid.GetDropTimeModifierWithDirection(direction);
             timePassed += rootGrid.MoveTileToCenter(timePassed, Tile.MoveFinishType.BOUNCE);
             timeOffset = timePassed;
         }
@@ -328,7 +328,7 @@ public class TileSpawnerGravity : ITileSpawner {
             int layerHeight = 1;
             // One diagonal layer takes 0.11 × 0.9 = 0.099s before the move time is added. Half of
             // the total is reported to the caller.
-            float timePassed = layerHeight * 0.11f*0.9f;
+            float timePassed = layerHeight * GameConsts.SPEED_DROP_TILE_EACH_STEP*0.9f;
             timePassed += powerGrid.MoveTileToCenter(timePassed, Tile.MoveFinishType.BOUNCE);
             timeOffset = timePassed/2f;
             break;

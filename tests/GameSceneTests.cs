@@ -7,7 +7,7 @@ using static TileData.TileType;
 using static TileData.TileColor;
 
 /// <summary>
-/// The game scene as the example runs it: one test per job of issue 3 (start, swaps, special gems, obstacles,
+/// The game scene as the example runs it: one test per job (start, swaps, special gems, obstacles,
 /// objectives, the end, help, popups and buttons). Boards are arranged through the
 /// game's own Tile.SetTileProperties before a swipe, as the game sets tiles itself.
 /// </summary>
