@@ -15,7 +15,7 @@ public class ArcadeStar {
 	}
 	
 	public static float OnClear(Tile tile){
-		float time = 0.3f;
+		float time = GameConsts.TIME_BREAK_ANIMATION;
 		// Shrinks x and y to zero while keeping z at 1; the returned time matches the tween so
 		// callers can wait for it.
 		LeanTween.scale(tile.gameObject, new Vector3(0.0f, 0.0f, 1.0f), time);

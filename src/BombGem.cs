@@ -33,7 +33,7 @@ public class BombGem
     /// </summary>
     public static float OnClear (Tile tile)
     {
-		float time = 0.3f;
+		float time = GameConsts.TIME_BREAK_ANIMATION;
         tile.SetTileActive(false);
         tile.SetTileEnhanceActive(false);
         

@@ -15,7 +15,7 @@ public class CombineMagicXBomb{
         float maximumExecutionTime = 0;
         // This starts at -0.05 so the first launch lands at 0 and each later launch follows 0.05s
         // after the previous one.
-        float launchTime = -0.05f;
+        float launchTime = -GameConsts.TIME_BETWEEN_MAGIC_HITS;
 
         for (int i=0;i<coloredTiles.Count;i++) {
 
@@ -26,7 +26,7 @@ public class CombineMagicXBomb{
                 continue;
             }
 
-            launchTime += 0.05f;
+            launchTime += GameConsts.TIME_BETWEEN_MAGIC_HITS;
             float executionTime = launchTime;
             float effTime = 1.5f;
 
@@ -103,7 +103,7 @@ public class CombineMagicXBomb{
             });
 
 
-            executionTime += 0.3f;
+            executionTime += GameConsts.TIME_TRANSFORM_SPECIAL_TILE;
             LeanTween.delayedCall (executionTime, () => {
                 targetTile.SetTileProperties(TileData.TileType.BOMB_GEM, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);	//bomb gem property
 
@@ -136,13 +136,13 @@ public class CombineMagicXBomb{
 
         for (int i=0;i<mapController.GridList.Count;i++) {
 
-            Grid gridData = mapController.GridList [i];
+            Grid grid = mapController.GridList [i];
 
-            if (gridData.isGemProtect) {
+            if (grid.isGemProtect) {
                 continue;
             }
 
-            Tile gridTile = gridData.GetTile();
+            Tile gridTile = grid.GetTile();
 
             if (gridTile != null && gridTile.isColored && gridTile.tileData.tileColor == gemColor && gridTile.tileData.tileType == TileData.TileType.NORMAL_GEM) {
 

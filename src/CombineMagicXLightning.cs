@@ -17,13 +17,13 @@ public class CombineMagicXLightning
 		float maximumExecutionTime = 0f;
 		// Starts one step below zero so the first launch gets a delay of 0, then each later launch
 		// is 0.05 s after the previous.
-		float launchTime = -0.05f;
+		float launchTime = -GameConsts.TIME_BETWEEN_MAGIC_HITS;
 		for (int i = 0; i < coloredTiles.Count; i++)
 		{
 			Tile targetTile = coloredTiles[i];
 			if (!targetTile.isMoving && !targetTile.isOnClearingProcess)
 			{
-				launchTime += 0.05f;
+				launchTime += GameConsts.TIME_BETWEEN_MAGIC_HITS;
 				float executionTime = launchTime;
 				float effTime = 1.5f;
 				// A tile converts 0.3 s after its bullet lands: for the third launch, 0.1 + 1.5 +
@@ -95,7 +95,7 @@ public class CombineMagicXLightning
 						});
 					});
 				});
-				executionTime += 0.3f;
+				executionTime += GameConsts.TIME_TRANSFORM_SPECIAL_TILE;
 				LeanTween.delayedCall(executionTime, delegate()
 				{
 					targetTile.SetTileProperties((UnityEngine.Random.Range(0, 2) != 0) ? TileData.TileType.LIGHTNING_GEM_HORIZONTAL : TileData.TileType.LIGHTNING_GEM_VERTICAL, targetTile.tileData.tileColor, targetTile.tileData.tileHealth);

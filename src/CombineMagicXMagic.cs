@@ -65,10 +65,10 @@ public class CombineMagicXMagic
 	{
 		List<Tile> list = new List<Tile>();
 		// Grid IDs come in BOTTOM direction order, which sets the list order.
-		List<int> iDList = MapUtilities.GetIDList(Grid.Direction.BOTTOM);
-		for (int i = 0; i < iDList.Count; i++)
+		List<int> idList = MapUtilities.GetIDList(Grid.Direction.BOTTOM);
+		for (int i = 0; i < idList.Count; i++)
 		{
-			Grid grid = mapController.GridList[iDList[i]];
+			Grid grid = mapController.GridList[idList[i]];
 			if (grid.isGemProtect)
 			{
 				continue;

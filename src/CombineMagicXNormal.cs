@@ -10,8 +10,6 @@ public class CombineMagicXNormal
     public static void Active(MapController mapController, Tile magicTile, TileData.TileColor color)
     {
         List<Tile> tileList = GetElegibleTileList(mapController, color);
-        Vector3 startPosition = new Vector3(magicTile.transform.position.x, magicTile.transform.position.y, -5f);
-        Grid root = magicTile.grid;
         mapController.ExecuteTile(magicTile, magicTile.grid, magicTile.tileData.tileType == TileData.TileType.MAGIC_GEM, true);
         if (tileList.Count == 0) return;
         float delay = 0;

@@ -4,9 +4,6 @@ using System;
 
 public class CommonEffects
 {
-    static Action act;
-    static Action act2;
-
     /// <summary>
     /// Executes every tile from the grid next to root out to the map edge in direction, staggered.
     /// A stretching stripe effect is sent along the same line.
@@ -140,7 +137,7 @@ public class CommonEffects
         Vector3 toPosition = new Vector3(root.transform.position.x + step.x * 10.5f,
                                          root.transform.position.y + step.y * 10.5f, -2);
         // 10.5 × 0.10, so the effect keeps pace with the tile delays.
-        float duration = 1.0500001f * Grid.GetDropTimeModifierWithDirection(direction);
+        float duration = 10.5f * GameConsts.SPEED_LIGHTNING_PROJECTILE_PER_GRID * Grid.GetDropTimeModifierWithDirection(direction);
 
 
         effectBearer.transform.position = fromPosition;
@@ -193,7 +190,6 @@ public class CommonEffects
             });
         });
 
-        delay += 0.1f;
         // The sound plays at once, not when the strike lands.
         AudioController.PlaySFX("sfx_dash");
     }

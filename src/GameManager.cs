@@ -74,13 +74,13 @@ public class GameManager {
             Level = 6;
             for (int i = 0; i <3; i ++) {
                 // This gives 1500, 3000 and 4500 for world 1 level 6.
-                StarRequire[i] = (i+1)*1500*(Level/10+1)+(World-1)*2000;
+                StarRequire[i] = (i+1)*GameConsts.MULTIPLIER_STAR_REQUIRE_LEVEL*(Level/GameConsts.MULTIPLIER_STAR_LEVEL_STEP+1)+(World-1)*GameConsts.MULTIPLIER_STAR_REQUIRE_WORLD;
             }
         } else {
-            string[] certification = targetLevelString.Split(' ');
-            GameMode = int.Parse(certification[0]);
-            World = int.Parse(certification[1]);
-            Level = int.Parse(certification[2]);
+            string[] levelArgs = targetLevelString.Split(' ');
+            GameMode = int.Parse(levelArgs[0]);
+            World = int.Parse(levelArgs[1]);
+            Level = int.Parse(levelArgs[2]);
         }
     }
 

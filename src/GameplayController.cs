@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 #pragma warning disable CS0168
-#pragma warning disable CS0168
 
 public class GameplayController : MonoBehaviour {
 	public static GameplayController	instance;	//singletone, easy to access
@@ -43,8 +42,6 @@ public class GameplayController : MonoBehaviour {
 
 	public float			helpDelay;
 
-	private int				count;
-
 	void Awake () {
 		instance = this;
 	}
@@ -73,7 +70,7 @@ public class GameplayController : MonoBehaviour {
 		// -1 means no pending execution delay.
 		executionDelay = -1;
 
-		helpDelay = 10;
+		helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
 
 		CreateProcessingComponents();
 		InitializeGame();
@@ -134,18 +131,18 @@ public class GameplayController : MonoBehaviour {
 
 		// Each recorded failure on this level adds 5 seconds or 1 move, capped at 5 failures. For
 		// example, 3 failures give 240 + 15 = 255 s in time mode.
-		int level = MadLevelManager.MadLevelProfile.GetLevelInteger(MadLevelManager.MadLevel.currentLevelName, "failed_count", 0);
-		if(level > 5) {
-			level = 5;
+		int failedCount = MadLevelManager.MadLevelProfile.GetLevelInteger(MadLevelManager.MadLevel.currentLevelName, "failed_count", 0);
+		if(failedCount > 5) {
+			failedCount = 5;
 		}
 		Debug.Log("shit " + mapController.mapData.GetLimitCount());
 
 		if(GameManager.Instance.LimitType == 0) {
 			GameManager.Instance.TimeRemain = 240;
-			GameManager.Instance.TimeRemain += level * 5;
+			GameManager.Instance.TimeRemain += failedCount * 5;
 		} else {
 			GameManager.Instance.MoveRemain = mapController.mapData.GetLimitCount();
-			GameManager.Instance.MoveRemain += level * 1;
+			GameManager.Instance.MoveRemain += failedCount * 1;
 		}
 
 		hudController.InitHUD();
@@ -292,7 +289,6 @@ public class GameplayController : MonoBehaviour {
 				}
 				MadLevelManager.MadLevelProfile.SetLocked(MadLevelManager.MadLevel.GetNextLevelName(MadLevelManager.MadLevel.Type.Level), false);
 
-				MapData mapData = GameplayController.instance.mapController.mapData;
 				int point = GameManager.Instance.Point;
 				// A star needs strictly more points than its threshold.
 				for(int i = 0; i < 3; ++i) {
@@ -408,7 +404,7 @@ public class GameplayController : MonoBehaviour {
 
 		if(executeFlag) {
 			mapController.HideHelp();
-			helpDelay = 10;
+			helpDelay = GameConsts.TIME_DELAY_BEFORE_SHOWING_HELP;
 
 			executeFlag = false;
 			SetExecutionDelay(0.3f);
@@ -515,7 +511,7 @@ public class GameplayController : MonoBehaviour {
 
 	public void IncreasePoint(int pointSeed, Vector3 position, bool showPointBubble = false) {
 		// Each point seed is worth 10 points.
-		GameManager.Instance.Point += (pointSeed) * 10;
+		GameManager.Instance.Point += pointSeed * GameConsts.MULTIPLIER_POINT;
 		if(showPointBubble) {
 		}
 	}
@@ -535,9 +531,9 @@ public class GameplayController : MonoBehaviour {
 		if(instance != null) {
 			instance.mapController.HideGridSelector();
 			instance.mapController.HideHelp();
-			LeanTween.move(instance.mapController.gameObject, new Vector2(-16, instance.mapController.transform.position.y), 0.75f).setEase(LeanTweenType.easeInBack);
+			LeanTween.move(instance.mapController.gameObject, new Vector2(-16, instance.mapController.transform.position.y), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeInBack);
 			instance.hudController.HideHUD();
-			delay += 0.75f;
+			delay += GameConsts.TIME_GAMEPLAY_SHOWUP;
 		}
 		
 		return delay;
@@ -547,9 +543,9 @@ public class GameplayController : MonoBehaviour {
 		float delay = 0;
 
 		if(instance != null) {
-			LeanTween.move(instance.mapController.gameObject, new Vector2(0, instance.mapController.transform.position.y), 0.75f).setEase(LeanTweenType.easeOutBack);
+			LeanTween.move(instance.mapController.gameObject, new Vector2(0, instance.mapController.transform.position.y), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeOutBack);
 			instance.hudController.ShowHUD();
-			delay += 0.75f;
+			delay += GameConsts.TIME_GAMEPLAY_SHOWUP;
 		}
 		
 		return delay;

@@ -425,12 +425,9 @@ public class Grid : MonoBehaviour {
 		}
 		float moreDelay = 0f;
 		if (finishType == Tile.MoveFinishType.BOUNCE) {
-			// slightly move away from center
-			Vector3 addPosition = Vector3.Normalize(new Vector3 (tile.transform.localPosition.x, tile.transform.localPosition.y, 0)) / 10;
-			addPosition += new Vector3 (0, 0, -0.2f);
 			LeanTween.scale (tile.gameObject, new Vector3 (0.9f, 1.1f, 1f), 0.15f);
 			moreDelay = 0f;
-			tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, -0.2f), time)
+			tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, GameConsts.TILE_LOCAL_Z), time)
 				.setOnComplete (() => {
 					tile.moveAction = null;
 
@@ -438,11 +435,11 @@ public class Grid : MonoBehaviour {
 						.setOnComplete (() => {
 						LeanTween.scale (tile.gameObject, new Vector3 (1f, 1f, 1f), 0.1f);
 					});
-					tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, -0.2f, -0.2f), 0.1f)
+					tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, -0.2f, GameConsts.TILE_LOCAL_Z), 0.1f)
 						.setOnComplete (() => {
-							LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0.05f, -0.2f), 0.15f)
+							LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0.05f, GameConsts.TILE_LOCAL_Z), 0.15f)
 								.setOnComplete (() => {
-								LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0f, -0.2f), 0.1f);
+								LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0f, GameConsts.TILE_LOCAL_Z), 0.1f);
 							});
 						});
 
@@ -451,7 +448,7 @@ public class Grid : MonoBehaviour {
 			
 		} else if (finishType == Tile.MoveFinishType.GROW) {
 			moreDelay = 0.3f;
-			tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, -0.2f), time)
+			tile.moveAction = LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, GameConsts.TILE_LOCAL_Z), time)
 				.setOnComplete (() => {
 					tile.moveAction = null;
 					tile.transform.localScale = Vector3.one;
@@ -459,14 +456,14 @@ public class Grid : MonoBehaviour {
 				});
 			
 		} else if (finishType == Tile.MoveFinishType.NO_ACTION_DIAGONAL) {
-			tile.moveAction =LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, -0.2f), time)
+			tile.moveAction =LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, GameConsts.TILE_LOCAL_Z), time)
 				.setOnComplete (() => {
 				tile.moveAction = null;
 
 				FinishMoving ();
 			});
 		} else {
-			tile.moveAction =LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, -0.2f), time)
+			tile.moveAction =LeanTween.moveLocal (tile.gameObject, new Vector3 (0, 0, GameConsts.TILE_LOCAL_Z), time)
 				.setOnComplete (() => {
 					tile.moveAction = null;
 					// A SWAP move does not notify GameplayController when it finishes.

@@ -215,11 +215,11 @@ public class HUDController : MonoBehaviour {
     public float HideHUD() {
         float WaitTime = 0f;
 
-        LeanTween.move(topAttacher, new Vector2(0f, 12f), 0.75f).setEase(LeanTweenType.easeInExpo);
-        LeanTween.move(botAttacher, new Vector2(0f, -12f), 0.75f).setEase(LeanTweenType.easeInExpo);
-        LeanTween.scale(midAttacher, new Vector3(0, 0, 1), 0.75f).setEase(LeanTweenType.easeInExpo);
+        LeanTween.move(topAttacher, new Vector2(0f, 12f), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeInExpo);
+        LeanTween.move(botAttacher, new Vector2(0f, -12f), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeInExpo);
+        LeanTween.scale(midAttacher, new Vector3(0, 0, 1), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeInExpo);
 
-        WaitTime += 0.75f;
+        WaitTime += GameConsts.TIME_GAMEPLAY_SHOWUP;
 
         return WaitTime;
     }
@@ -230,11 +230,11 @@ public class HUDController : MonoBehaviour {
     public float ShowHUD() {
         float WaitTime = 0f;
 
-        LeanTween.move(topAttacher, new Vector2(0f, 8f), 0.75f).setEase(LeanTweenType.easeOutSine);
-        LeanTween.move(botAttacher, new Vector2(0f, -8f), 0.75f).setEase(LeanTweenType.easeOutSine);
-        LeanTween.scale(midAttacher, Vector3.one, 0.75f).setEase(LeanTweenType.easeOutSine);
+        LeanTween.move(topAttacher, new Vector2(0f, 8f), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeOutSine);
+        LeanTween.move(botAttacher, new Vector2(0f, -8f), GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeOutSine);
+        LeanTween.scale(midAttacher, Vector3.one, GameConsts.TIME_GAMEPLAY_SHOWUP).setEase(LeanTweenType.easeOutSine);
 
-        WaitTime += 0.75f;
+        WaitTime += GameConsts.TIME_GAMEPLAY_SHOWUP;
 
         return WaitTime;
     }

@@ -31,7 +31,7 @@ public class HorizontalLightningGem
     /// </summary>
     public static float OnClear (Tile tile)
     {
-		float time = 0.3f;
+		float time = GameConsts.TIME_BREAK_ANIMATION;
         tile.SetTileActive(false);
         tile.SetTileEnhanceActive(false);
         

@@ -29,7 +29,7 @@ public class IceBombGem {
 	}
 	
 	public static float OnClear(Tile tile){
-		float time = 0.3f;
+		float time = GameConsts.TIME_BREAK_ANIMATION;
 		LeanTween.scale(tile.gameObject, new Vector3(0.0f, 0.0f, 1.0f), time);
 		return time;
 	}
@@ -61,7 +61,7 @@ public class IceBombGem {
 		LeanTween.delayedCall (0.5f, ()=>{
 			// Directions 1 through 9 are tried; only existing, non-null squares with no modifier
 			// get frosted, and stone pieces are skipped.
-			for(int i = 1; i < 10; i++) {
+			for(int i = 1; i < Grid.DIR_NUM; i++) {
 				Grid g = grid.GetGridInDir((Grid.Direction)i);
 				if(g != null && g.gridData.gridType != GridData.GridType.NULL_GRID && g.gridData.gridModType == GridData.GridModType.NO_GRIDMOD) {
 					if(g.GetTile() != null && g.GetTile().tileData.tileType == TileData.TileType.STONE) {

@@ -130,8 +130,6 @@ public class InputControlMatch3 : IGameInputControl
     /// </summary>
     private void FakeSwapTiles(Grid grid1, Grid grid2)
     {
-        Vector3 tmpV3 = new Vector3(grid1.transform.position.x, grid1.transform.position.y, grid1.transform.position.z + -0.2f);
-        Vector3 tmpV3t = new Vector3(grid2.transform.position.x, grid2.transform.position.y, grid2.transform.position.z + -0.2f);
         Tile tile1 = grid1.GetTile();
         Tile tile2 = grid2.GetTile();
         grid1.SetTile(null);

@@ -118,7 +118,7 @@ public class InputProcessorMatch3 : IGameInputProcessor
 
         if (lengthCount >= 2) {
 
-            Grid finalClickedTile = grid;
+            Grid finalClickedGrid = grid;
             additionalList.Clear ();
             // Cascades re-check every matched gem for a longer or crossing run, which can move the
             // upgrade site. After a swap, the swapped cell always stays the site.
@@ -141,7 +141,7 @@ public class InputProcessorMatch3 : IGameInputProcessor
                         matchDirection = matchDirection1;
                         if (!matchedList [i].GetTile ().isSpecialActivable) { // Prevent Special Gem Set bug
 
-                            finalClickedTile = matchedList [i];
+                            finalClickedGrid = matchedList [i];
 
                             additionalList.Clear ();
                             additionalList.AddRange (boundCheckTempList);
@@ -153,7 +153,7 @@ public class InputProcessorMatch3 : IGameInputProcessor
                         dirCount = dirCount1;
                         matchDirection = matchDirection1;
                         if (!matchedList [i].GetTile ().isSpecialActivable) { // Prevent Special Gem Set bug
-                            finalClickedTile = matchedList [i];
+                            finalClickedGrid = matchedList [i];
                             additionalList.Clear ();
                             additionalList.AddRange (boundCheckTempList);
                         }
@@ -163,14 +163,14 @@ public class InputProcessorMatch3 : IGameInputProcessor
 
             matchedList.AddRange (additionalList);
 
-            if (finalClickedTile != null) {
-                Tile finalTile = finalClickedTile.GetTile ();
+            if (finalClickedGrid != null) {
+                Tile finalTile = finalClickedGrid.GetTile ();
                 // When UpgradeTile returns true, the site's tile is not executed. Only the cell's
                 // cleared and nearby effects run.
                 bool createSpecialTile = mapController.UpgradeTile(finalTile, lengthCount, dirCount, swapDirection, matchDirection);
 
                 for (int i = 0; i < matchedList.Count; i++) {
-                    if (matchedList [i] == finalClickedTile) { 
+                    if (matchedList [i] == finalClickedGrid) { 
                     // final clicked tile. Activate and Set specials according to params
                         if (!createSpecialTile) {
                             mapController.ExecuteTile (matchedList [i].GetTile (), matchedList [i], false, true);

@@ -33,7 +33,7 @@ public class MagicGem {
     /// Shrinks x and y to zero with z kept at 1, and returns the tween's 0.3 second length.
     /// </summary>
     public static float OnClear(Tile tile) {
-        float timeEffect = 0.3f;
+        float timeEffect = GameConsts.TIME_BREAK_ANIMATION;
         // Stops the endless pulse, which would otherwise keep setting the scale.
         LeanTween.cancel(tile.gameObject);
         LeanTween.scale(tile.gameObject, new Vector3(0, 0, 1), timeEffect);

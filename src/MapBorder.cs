@@ -58,7 +58,7 @@ public class MapBorder : MonoBehaviour
 		if(!g.HasGridInDir(Grid.Direction.TOP))
 		{
 			tk2dSprite border = ObjectManager.Instance.GetMapBorder();
-			border.transform.localPosition = new Vector3(g.transform.localPosition.x, g.transform.localPosition.y + 0.64f, 0);
+			border.transform.localPosition = new Vector3(g.transform.localPosition.x, g.transform.localPosition.y + 0.64f, GameConsts.BORDER_LOCAL_Z);
 			// worldPositionStays is false, so the grid's local coordinates are kept as-is relative
 			// to this object.
 			border.transform.SetParent(transform, false);
@@ -68,7 +68,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_top_left");
 				borderList.Add(fillerBorder);
@@ -76,7 +76,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_top_right");
 				borderList.Add(fillerBorder);
@@ -86,7 +86,7 @@ public class MapBorder : MonoBehaviour
 		if(!g.HasGridInDir(Grid.Direction.BOTTOM))
 		{
 			tk2dSprite border = ObjectManager.Instance.GetMapBorder();
-			border.transform.localPosition = new Vector3(g.transform.localPosition.x, g.transform.localPosition.y - 0.64f, 0);
+			border.transform.localPosition = new Vector3(g.transform.localPosition.x, g.transform.localPosition.y - 0.64f, GameConsts.BORDER_LOCAL_Z);
 			border.transform.SetParent(transform, false);
 			border.SetSprite("border_bottom");
 			borderList.Add(border);
@@ -94,7 +94,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_bottom_left");
 				borderList.Add(fillerBorder);
@@ -102,7 +102,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_bottom_right");
 				borderList.Add(fillerBorder);
@@ -112,7 +112,7 @@ public class MapBorder : MonoBehaviour
 		if(!g.HasGridInDir(Grid.Direction.LEFT))
 		{
 			tk2dSprite border = ObjectManager.Instance.GetMapBorder();
-			border.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y, 0);
+			border.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y, GameConsts.BORDER_LOCAL_Z);
 			border.transform.SetParent(transform, false);
 			border.SetSprite("border_left");
 			borderList.Add(border);
@@ -122,7 +122,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_left_top");
 				borderList.Add(fillerBorder);
@@ -130,7 +130,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_left_bottom");
 				borderList.Add(fillerBorder);
@@ -140,7 +140,7 @@ public class MapBorder : MonoBehaviour
 		if(!g.HasGridInDir(Grid.Direction.RIGHT))
 		{
 			tk2dSprite border = ObjectManager.Instance.GetMapBorder();
-			border.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y, 0);
+			border.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y, GameConsts.BORDER_LOCAL_Z);
 			border.transform.SetParent(transform, false);
 			border.SetSprite("border_right");
 			borderList.Add(border);
@@ -148,7 +148,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_right_top");
 				borderList.Add(fillerBorder);
@@ -156,7 +156,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite fillerBorder = ObjectManager.Instance.GetMapBorder();
-				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, 0);
+				fillerBorder.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.BORDER_LOCAL_Z);
 				fillerBorder.transform.SetParent(transform, false);
 				fillerBorder.SetSprite("filler_right_bottom");
 				borderList.Add(fillerBorder);
@@ -175,7 +175,7 @@ public class MapBorder : MonoBehaviour
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.TOP_LEFT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_top_left");
 				borderList.Add(corner);
@@ -183,7 +183,7 @@ public class MapBorder : MonoBehaviour
 			if(!g.HasGridInDir(Grid.Direction.TOP) && !g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.TOP_RIGHT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_top_right");
 				borderList.Add(corner);
@@ -191,7 +191,7 @@ public class MapBorder : MonoBehaviour
 			if(!g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.LEFT) && !g.HasGridInDir(Grid.Direction.BOTTOM_LEFT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_bottom_left");
 				borderList.Add(corner);
@@ -199,7 +199,7 @@ public class MapBorder : MonoBehaviour
 			if(!g.HasGridInDir(Grid.Direction.BOTTOM) && !g.HasGridInDir(Grid.Direction.RIGHT) && !g.HasGridInDir(Grid.Direction.BOTTOM_RIGHT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_bottom_right");
 				borderList.Add(corner);
@@ -211,7 +211,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.TOP) && g.HasGridInDir(Grid.Direction.LEFT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_top_left_rev");
 				borderList.Add(corner);
@@ -219,7 +219,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.TOP) && g.HasGridInDir(Grid.Direction.RIGHT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y + 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_top_right_rev");
 				borderList.Add(corner);
@@ -227,7 +227,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && g.HasGridInDir(Grid.Direction.LEFT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x - 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_bottom_left_rev");
 				borderList.Add(corner);
@@ -235,7 +235,7 @@ public class MapBorder : MonoBehaviour
 			if(g.HasGridInDir(Grid.Direction.BOTTOM) && g.HasGridInDir(Grid.Direction.RIGHT))
 			{
 				tk2dSprite corner = ObjectManager.Instance.GetMapBorder();
-				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, -0.05f);
+				corner.transform.localPosition = new Vector3(g.transform.localPosition.x + 0.64f, g.transform.localPosition.y - 0.64f, GameConsts.CORNER_LOCAL_Z);
 				corner.transform.SetParent(transform, false);
 				corner.SetSprite("corner_bottom_right_rev");
 				borderList.Add(corner);

@@ -91,10 +91,10 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 
                 if (targetGrid.isInsideGemSwappable && targetTile.isSwappable)
                 {
-                    bool testC3 = nowTile.isSpecialActivable && targetTile.isSpecialActivable;
-                    bool testC4 = nowTile.tileData.tileType == TileData.TileType.MAGIC_GEM && targetTile.isColored;
+                    bool bothSpecial = nowTile.isSpecialActivable && targetTile.isSpecialActivable;
+                    bool magicWithColored = nowTile.tileData.tileType == TileData.TileType.MAGIC_GEM && targetTile.isColored;
 
-                    if (testC3 || testC4)
+                    if (bothSpecial || magicWithColored)
                     {
                         mapController.SetHelpGrid(grid, targetGrid);
                         return true;
@@ -212,16 +212,14 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
 
             if (targetGridVal != null && targetColor != TileData.TileColor.NONE)
             {
-                Grid tg = targetGridVal;
-
-                if (tg.isInsideGemSwappable)
+                if (targetGridVal.isInsideGemSwappable)
                 {
                     // check neighbour for grid completion
 
                     for (int q2 = 0; q2 < GameConsts.DIRECTIONS_SWAPPABLE.Count; q2++)
                     {
                         var dir2 = GameConsts.DIRECTIONS_SWAPPABLE[q2];
-                        var targetNeighbour = tg.GetGridInDir(dir2);
+                        var targetNeighbour = targetGridVal.GetGridInDir(dir2);
                         if (targetNeighbour == null)
                         {
                             continue;
@@ -251,7 +249,7 @@ public class MapConditionCheckerMatch3 : IMapConditionChecker
                         {
                             if (tile.tileData.tileColor == targetColor || tile.tileData.tileColor == TileData.TileColor.WILDCARD)
                             {
-                                mapController.SetHelpGrid(tg, targetNeighbour);
+                                mapController.SetHelpGrid(targetGridVal, targetNeighbour);
                                 return true;
                             }
                         }

@@ -813,7 +813,6 @@ public class MapController : MonoBehaviour
                     normalGems.Add(cGrid);
                 }
             }
-            Vector3 transitionPos = new Vector3(transform.position.x, transform.position.y, -0.2f);
             float totalMoveDuration = 0;
             float MoveDelay = 0;
             for (int i = 0; i < normalGems.Count; i++)
@@ -842,7 +841,7 @@ public class MapController : MonoBehaviour
             
             LeanTween.delayedCall(totalDuration + 0.19f, () =>
             {
-                GameplayController.instance.SetExecutionDelay(0.5f);
+                GameplayController.instance.SetExecutionDelay(GameConsts.TIME_DELAY_AFTER_REROLLMAP);
                 GameplayController.instance.isGameFreezed = false;
                 // Unfreezing sets the cascade flag, so the reshuffled board is checked for matches
                 // and moves again.
@@ -1012,7 +1011,7 @@ public class MapController : MonoBehaviour
     public void ShowGridSelector(Grid g)
     {
         // The selector sits 0.5 closer on z so it draws in front of the grid.
-        gridSelector.position = new Vector3(g.transform.position.x, g.transform.position.y, g.transform.position.z - 0.5f);
+        gridSelector.position = new Vector3(g.transform.position.x, g.transform.position.y, g.transform.position.z + GameConsts.SELECTOR_LOCAL_Z);
         gridSelector.gameObject.SetActive(true);
     }
 

@@ -66,7 +66,7 @@ public class MapData
             // starLevel 0 reads slot 4; starLevel 2 reads slot 6.
             return GameSetting[4 + starLevel];
         }
-        catch { return 0; };
+        catch { return 0; }
     }
     public int GetLimitType()
     {

@@ -127,7 +127,7 @@ public class MapEditorController : MonoBehaviour
         // ObjectiveType: Set to None
         mapEditorUI.objectiveTypeSelector.SelectedIndex = 0;
         // Collectable layer
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < GameConsts.MAP_WIDTH; i++)
         {
             // Eight collectable cells. This count has to match the eight flags stored after the
             // three treasure counts in the treasure arguments.
@@ -143,7 +143,7 @@ public class MapEditorController : MonoBehaviour
                 _grid.mainRender.SetSprite("BaseGridLightened");
             }
         }
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
         {
             mapEditorUI.textTreasures[i].Text = "0";
         }
@@ -306,7 +306,7 @@ public class MapEditorController : MonoBehaviour
                 break;
             case 12:
                 // Monsters always start with health 3.
-                _tile.SetTileProperties(TileData.TileType.MONSTER, TileData.TileColor.NONE, 3);
+                _tile.SetTileProperties(TileData.TileType.MONSTER, TileData.TileColor.NONE, GameConsts.MAX_MONSTER_HEALTH);
                 break;
             case 13:
             case 14:
@@ -461,12 +461,12 @@ public class MapEditorController : MonoBehaviour
                 case Objective.ObjectiveType.OT_TreasureCollect:
                     {
                         // Collect layer
-                        for (int i = 0; i < 8; i++)
+                        for (int i = 0; i < GameConsts.MAP_WIDTH; i++)
                         {
                             Grid _grid = mapEditorUI.collectableColMap.GridList[i];
                             // Argument layout: [0..2] are the treasure counts and [3..10] are the
                             // eight collectable flags.
-                            _grid.miscData = data.GetSubObjectiveArguments()[i + 3];
+                            _grid.miscData = data.GetSubObjectiveArguments()[i + GameConsts.TREASURE_TYPES];
                             if (_grid.miscData == 0)
                             {
                                 _grid.mainRender.SetSprite("BaseGrid");
@@ -477,7 +477,7 @@ public class MapEditorController : MonoBehaviour
                             }
                         }
 
-                        for (int i = 0; i < 3; i++)
+                        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
                         {
                             mapEditorUI.textTreasures[i].Text = data.GetSubObjectiveArguments()[i].ToString();
                         }

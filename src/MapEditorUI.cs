@@ -194,7 +194,7 @@ public class MapEditorUI : MonoBehaviour
 
         // Always writes exactly three treasure counts, using 0 for a missing or null field, so the
         // collectable flags that follow always start at index 3.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameConsts.TREASURE_TYPES; i++)
         {
 			if (i >= textTreasures.Count)
 			{

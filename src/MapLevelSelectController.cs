@@ -13,10 +13,8 @@ public class MapLevelSelectController : MonoBehaviour {
 	private float CamStartPosY;
 	private float MouseStartPosY;
 	
-	private float timeCounter;
-	private float timeDelta;
+	private float touchStartTime;
 	private float velocity;
-	private float targetPositionY;
 	private bool isSwiping;
 	// Use this for initialization
 	void Start () {
@@ -98,7 +96,7 @@ public class MapLevelSelectController : MonoBehaviour {
 		CamStartPosY = this.transform.position.y;
 
 		isSwiping = true;
-		timeDelta = Time.time;
+		touchStartTime = Time.time;
 	}
 	void TouchMoved(Vector3 touch){
 		// A full screen-height drag moves the camera 10 units, opposite to the finger.
@@ -116,7 +114,7 @@ public class MapLevelSelectController : MonoBehaviour {
 		// Moves of 1 unit or less end with no fling. Otherwise velocity is units per second
 		// divided by 100, clamped to ±1 per frame. For example, 3 units in 0.5 s gives 0.06.
 		if(Mathf.Abs(this.transform.position.y - CamStartPosY)> 1){
-			velocity = (this.transform.position.y - CamStartPosY)/Mathf.Abs(Time.time-timeDelta) / 100;
+			velocity = (this.transform.position.y - CamStartPosY)/Mathf.Abs(Time.time-touchStartTime) / 100;
 
 			if(Mathf.Abs(velocity) > 1){
 				velocity = velocity > 0? 1:-1 ;

@@ -176,9 +176,9 @@ public static class MapUtilities
                 break;
 
             case Grid.Direction.CENTER:
-                for (int yIndex = 0; yIndex < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; yIndex++)
+                for (int id = 0; id < GameConsts.MAP_WIDTH * GameConsts.MAP_HEIGHT; id++)
                 {
-                    result.Add(yIndex);
+                    result.Add(id);
                 }
                 break;
 

@@ -36,7 +36,7 @@ public class Monster {
     }
 	
 	public static float OnClear(Tile tile) {
-        float timeEffect = 0.3f;
+        float timeEffect = GameConsts.TIME_BREAK_ANIMATION;
         LeanTween.scale(tile.gameObject, new Vector3(0, 0, 1), timeEffect);
         return timeEffect;
     }
@@ -48,7 +48,7 @@ public class Monster {
         tile.SetTileEnhancerSprite("MonsterHealthBar");
         tile.SetTileEnhanceActive(true);
         // The health bar width is tileHealth out of 3, so health 2 shows two thirds.
-        tile.enhancementRender.clipTopRight = new Vector2(tile.tileData.tileHealth / 3f, 1f);
+        tile.enhancementRender.clipTopRight = new Vector2((float)tile.tileData.tileHealth / GameConsts.MAX_MONSTER_HEALTH, 1f);
         tile.transform.localScale = Vector3.one;
         LeanTween.scale(tile.gameObject, new Vector3(1.05f, 0.95f, 1f), 0.5f).setLoopPingPong().setRepeat(-1);
 
@@ -96,8 +96,8 @@ public class Monster {
         });
         
         LeanTween.delayedCall(0.4f, delegate {
-            monsterTile.transform.localPosition = new Vector3(0f, 0f, -0.2f);
-            targetTile.transform.localPosition = new Vector3(0f, 0f, -0.2f);
+            monsterTile.transform.localPosition = new Vector3(0f, 0f, GameConsts.TILE_LOCAL_Z);
+            targetTile.transform.localPosition = new Vector3(0f, 0f, GameConsts.TILE_LOCAL_Z);
 
             monsterTile.gameObject.SetActive(true);
         });

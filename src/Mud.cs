@@ -35,7 +35,7 @@ public class Mud {
 	
 	public static float OnClear(Tile tile) {
 		ConvertedThisTurn = true;
-		float delay = 0.3f;
+		float delay = GameConsts.TIME_BREAK_ANIMATION;
 		// Shrinks x and y to zero over the same 0.3 seconds returned as the clear delay.
 		LeanTween.scale(tile.gameObject,new Vector3(0, 0,1),delay);
 		AudioController.PlaySFX("sfx_mucusb");
@@ -63,8 +63,8 @@ public class Mud {
 		// Stops at the first neighbour, in list order, that is a plain normal grid holding a
 		// coloured tile.
 		for(int i = 0; i < GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING.Count; ++i) {
-			var val = GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING[i];
-			Grid candidate = grid.GetGridInDir(val);
+			var dir = GameConsts.DIRECTIONS_TILE_CLEAR_AFFECTING[i];
+			Grid candidate = grid.GetGridInDir(dir);
 			if(candidate != null &&  candidate.gridData.gridType == GridData.GridType.NORMAL_GRID 
 				&& candidate.gridData.gridModType == GridData.GridModType.NO_GRIDMOD) {
 				

@@ -9,7 +9,7 @@ public class MultiResolutionScalerUILayout : MonoBehaviour {
 
 	tk2dUILayout m_layout;
 
-	float baseRatio;
+	float baseWidth;
 	float percentScale;
 
 	void Awake () {
@@ -23,16 +23,13 @@ public class MultiResolutionScalerUILayout : MonoBehaviour {
 	{
 		// This is the width the screen would have at the 480:800 base aspect. For example, a
 		// height of 1600 gives 960.
-		baseRatio = (BASE_WIDTH / BASE_HEIGHT) * Screen.height;
+		baseWidth = (BASE_WIDTH / BASE_HEIGHT) * Screen.height;
 		// For example, 1080 wide over 960 gives 1.125. Anything below minimumScale leaves the
 		// layout untouched.
-		percentScale = Screen.width / baseRatio;
+		percentScale = Screen.width / baseWidth;
 		if(percentScale < minimumScale){
 			return;
 		}
-		
-		Vector3 orgDimension = m_layout.bMax - m_layout.bMin;
-		orgDimension *= (percentScale);
 		
 		Vector3 bmax = m_layout.bMax;
 		Vector3 bmin = m_layout.bMin;

@@ -14,7 +14,7 @@ public class NormalGem {
 	}
 	
 	public static float OnClear(Tile tile) {
-		float delay = 0.3f;
+		float delay = GameConsts.TIME_BREAK_ANIMATION;
 		
 		var breakbloom = ObjectManager.Instance.GetBundleEffect("gem_break_bloom");
 		breakbloom.transform.position = tile.transform.position;

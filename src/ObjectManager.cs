@@ -54,9 +54,9 @@ public class ObjectManager : MonoBehaviour
         PreCreateBundleEffect(10);
     }
     
-    void PreCreateSpriteEffect(int num)
+    void PreCreateSpriteEffect(int count)
     {
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < count; i++)
         {
             GameObject go = (GameObject)Instantiate(animEffectPrefab);
             go.name = animEffectPrefab.name;
@@ -68,9 +68,9 @@ public class ObjectManager : MonoBehaviour
         }
     }
     
-    void PreCreateTile(int num)
+    void PreCreateTile(int count)
     {
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < count; i++)
         {
             GameObject go = (GameObject)Instantiate(tilePrefab);
             go.name = tilePrefab.name;
@@ -82,9 +82,9 @@ public class ObjectManager : MonoBehaviour
         }
     }
     
-    void PreCreateMapBorder(int num)
+    void PreCreateMapBorder(int count)
     {
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < count; i++)
         {
             GameObject go = (GameObject)Instantiate(mapBorderPrefab);
             go.name = mapBorderPrefab.name;
@@ -96,11 +96,11 @@ public class ObjectManager : MonoBehaviour
         }
     }
     
-    void PreCreateBundleEffect(int num)
+    void PreCreateBundleEffect(int count)
     {
-        for(int i = 0; i < num; i++)
+        for(int i = 0; i < count; i++)
         {
-            // Makes num copies of every prefab, so 10 copies of 3 prefabs is 30 objects.
+            // Makes count copies of every prefab, so 10 copies of 3 prefabs is 30 objects.
             for(int j = 0; j < bundleEffectPrefabs.GetLength(0); j++)
             {
                 GameObject bEffect = (GameObject)Instantiate(bundleEffectPrefabs[j]);

@@ -175,7 +175,7 @@ public class ObjectiveCheckerGemFormation : IObjectiveChecker
         }
 
         // execute
-        GameplayController.instance.IncreasePoint(250, Vector3.zero, false);
+        GameplayController.instance.IncreasePoint(GameConsts.MULTIPLIER_GEM_FORMATION_BONUS, Vector3.zero, false);
 
         Execute(foundList);
 

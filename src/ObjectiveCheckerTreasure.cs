@@ -45,7 +45,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
         if(fakeSwap) {
             return false;
         }
-        bool firef = false;
+        bool collectedAny = false;
         for(int idx=0; idx<CollectorGrids.Count; idx++) {
             Grid grid = CollectorGrids[idx];
             Tile tile = grid.GetTile();
@@ -61,7 +61,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
                 mapController.tileManager.OnTileCleared(tile);
                 GameplayController.instance.SetExecutionDelay(0.3f);
                 GameplayController.instance.dropFlag = true;
-                firef= true;
+                collectedAny= true;
                 AudioController.PlaySFX("sfx_prompt");
             }
         }
@@ -87,14 +87,14 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
         if(treasureCount==0) {
             QueueSpawnTreasure();
         } else if(treasureCount==1) {
-            if(Random.Range(0f,100f)<5f) {
+            if(Random.Range(0f,100f)<GameConsts.RATE_FORCE_SPAWN_TREASURE) {
                 QueueSpawnTreasure();
             }
         }
         // Completion is checked after this pass's collections, so the final delivery completes the
         // goal in the same call.
         isCompleted = IsFinishedCollecting();
-        return firef;
+        return collectedAny;
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
     /// </summary>
     private bool IsFinishedCollecting() {
         bool res = true;
-        for(int i = 0; i<3; i++) {
+        for(int i = 0; i<GameConsts.TREASURE_TYPES; i++) {
             if(TreasureCollected[i] < TreasureRequired[i]) {
                 res = false;
                 break;
@@ -117,7 +117,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
     /// spawned in order 1, 2, 3. Returns false once every inventory is used up.
     /// </summary>
     private bool QueueSpawnTreasure() {
-        for(int i = 0; i<3; i++) {
+        for(int i = 0; i<GameConsts.TREASURE_TYPES; i++) {
             if(TreasureInventory[i] > 0) {
                 TileData tileData = new TileData();
                 tileData.tileType = TileData.TileType.TREASURE;
@@ -136,10 +136,10 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
     /// before predefined treasures are subtracted.
     /// </summary>
     private void SetTreasureInventory() {
-        TreasureRequired = new int[3];
-        TreasureInventory = new int[3];
-        TreasureCollected = new int[3];
-        for (int idx = 0; idx < 3; idx++) {
+        TreasureRequired = new int[GameConsts.TREASURE_TYPES];
+        TreasureInventory = new int[GameConsts.TREASURE_TYPES];
+        TreasureCollected = new int[GameConsts.TREASURE_TYPES];
+        for (int idx = 0; idx < GameConsts.TREASURE_TYPES; idx++) {
             TreasureRequired[idx] = objective.objectiveArgs[idx];
             TreasureInventory[idx] = objective.objectiveArgs[idx];
             TreasureCollected[idx] = 0;
@@ -171,7 +171,7 @@ public class ObjectiveCheckerTreasure : IObjectiveChecker {
         Grid.Direction startDirection = (Grid.Direction)(Grid.DIR_NUM-2);
         List<int> groupStartIDList = MapUtilities.GetGroupStartIDList(Grid.Direction.BOTTOM);
         for(int i=0; i<groupStartIDList.Count; i++) {
-            if(objective.objectiveArgs[3+i]==0) continue;
+            if(objective.objectiveArgs[GameConsts.TREASURE_TYPES+i]==0) continue;
             int id = groupStartIDList[i];
             // The group start is always the "NEXT" direction of TOP or BOTTOM.
             Grid grid = mapController.GridList[id];

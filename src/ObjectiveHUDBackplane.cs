@@ -42,7 +42,7 @@ public class ObjectiveHUDBackplane : MonoBehaviour, IObjectiveHUD {
 
             // The text starts at 0 of the total. HUDCounter takes the checker's remaining count,
             // and UpdateStep counts it down.
-            textInfomation.text = "0/" + objectiveChecker.totalPlaneCount.ToString(); ;
+            textInfomation.text = "0/" + objectiveChecker.totalPlaneCount.ToString();
             HUDCounter = objectiveChecker.remainPlaneCount;
         }
     }
@@ -58,14 +58,14 @@ public class ObjectiveHUDBackplane : MonoBehaviour, IObjectiveHUD {
             textInfomation.gameObject.SetActive(false);
         }
 
-        textInfomation.text = (objectiveChecker.totalPlaneCount - HUDCounter).ToString() + "/" + objectiveChecker.totalPlaneCount.ToString(); ;
+        textInfomation.text = (objectiveChecker.totalPlaneCount - HUDCounter).ToString() + "/" + objectiveChecker.totalPlaneCount.ToString();
 
         // Cancels the running pop and resets the scale, so quick steps restart the 0.1 + 0.1
         // second pop from 1 instead of growing.
         LeanTween.cancel(displaySprite.gameObject);
         displaySprite.transform.localScale = Vector3.one;
-        LeanTween.scale(displaySprite.gameObject, new Vector3(1.5f, 1.5f, 1), 0.1f).setOnComplete(delegate { 
-            LeanTween.scale(displaySprite.gameObject, Vector3.one, 0.1f); 
+        LeanTween.scale(displaySprite.gameObject, new Vector3(1.5f, 1.5f, 1), GameConsts.TIME_HUD_OBJECTIVE).setOnComplete(delegate { 
+            LeanTween.scale(displaySprite.gameObject, Vector3.one, GameConsts.TIME_HUD_OBJECTIVE); 
         });
     }
     #endregion

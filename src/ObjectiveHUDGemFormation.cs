@@ -65,8 +65,8 @@ public class ObjectiveHUDGemFormation : MonoBehaviour, IObjectiveHUD {
 		// steps do not stack the scaling.
 		LeanTween.cancel(formationMap.gameObject);
 		formationMap.transform.localScale = Vector3.one;
-		LeanTween.scale(formationMap.gameObject, new Vector3(1.5f, 1.5f, 1.0f), 0.1f).setOnComplete(()=>{
-			LeanTween.scale(formationMap.gameObject, Vector3.one, 0.1f);
+		LeanTween.scale(formationMap.gameObject, new Vector3(1.5f, 1.5f, 1.0f), GameConsts.TIME_HUD_OBJECTIVE).setOnComplete(()=>{
+			LeanTween.scale(formationMap.gameObject, Vector3.one, GameConsts.TIME_HUD_OBJECTIVE);
 		});
 	}
 	
@@ -74,33 +74,33 @@ public class ObjectiveHUDGemFormation : MonoBehaviour, IObjectiveHUD {
 		// Update GemFormation diiplay on HUD which indicates the formation
 		int minCol = 5, maxCol = 0, minRow = 5, maxRow = 0;
 		int x, y;
-		// CheckList is read as flat (y, x) pairs. Pairs with an index of 5 or more are skipped
-		// because the grid index is y * 5 + x.
+		// CheckList is read as flat (x, y) pairs. Pairs with an index of 5 or more are skipped
+		// because the grid index is x * 5 + y.
 		for (int i = 0; i < objectiveChecker.CheckList.Count; i+=2) {
 			// Convert the 5x5 matrix index to normal col, row indexes
-			y = objectiveChecker.CheckList[i];
-			x = objectiveChecker.CheckList[i+1];
+			x = objectiveChecker.CheckList[i];
+			y = objectiveChecker.CheckList[i+1];
 			
-			if (y >= 5 || x >= 5)
+			if (x >= 5 || y >= 5)
 				continue;
 			
-			Grid g = formationMap.GridList[y * 5 + x];
+			Grid g = formationMap.GridList[x * 5 + y];
 			Tile t = g.GetTile();
 			
 			// Update the minimum, maximum indexs for alignment
-			if (y < minCol) { minCol = y; }
-			if (y > maxCol) { maxCol = y; }
-			if (x < minRow) { minRow = x; }
-			if (x > maxRow) { maxRow = x; }
+			if (x < minCol) { minCol = x; }
+			if (x > maxCol) { maxCol = x; }
+			if (y < minRow) { minRow = y; }
+			if (y > maxRow) { maxRow = y; }
 
 			t.SetTileProperties(TileData.TileType.NORMAL_GEM, TileData.TileColor.RED, 0);
 			t.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 		}
 
 		// Update tile position to align them in the center
-		float tileWidth = 6.3999996f * formationMap.transform.localScale.x / 2;
+		float halfMapWidth = 5 * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2;
 		float offsetCol = (maxCol - minCol + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2;
 		float offsetRow = (maxRow - minRow + 1) * GameConsts.GRID_SIZE * formationMap.transform.localScale.x / 2;
-		formationMap.transform.localPosition = new Vector3(tileWidth - offsetCol, tileWidth - offsetRow, 0);
+		formationMap.transform.localPosition = new Vector3(halfMapWidth - offsetCol, halfMapWidth - offsetRow, 0);
 	}
 }

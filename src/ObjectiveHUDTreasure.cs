@@ -21,7 +21,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD {
 		objective = this.objectiveChecker.objective;
 		
 		// Assumes exactly three slots, so every slot array must hold at least three entries.
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < GameConsts.TREASURE_TYPES; ++i) {
 			GameplayController.instance.mapController.collectionPositions.Add(treasureSprite[i].transform);
 		}
 
@@ -31,7 +31,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD {
 	
 	// Update HUD display
 	public void UpdateDisplay(bool inGoalPopup = false) {
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < GameConsts.TREASURE_TYPES; ++i) {
 			if(inGoalPopup){
 				treasureCounter[i].text = objectiveChecker.TreasureRequired[i].ToString();
 			}
@@ -69,14 +69,14 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD {
 		// Resets a running pop so repeated steps restart it from scale 1.
 		LeanTween.cancel(treasureSprite[slot].gameObject);
 		treasureSprite[slot].transform.localScale = Vector3.one;
-		LeanTween.scale(treasureSprite[slot].gameObject, new Vector3(1.5f, 1.5f, 1.0f), 0.1f).setOnComplete(()=>{
-			LeanTween.scale(treasureSprite[slot].gameObject, Vector3.one, 0.1f);
+		LeanTween.scale(treasureSprite[slot].gameObject, new Vector3(1.5f, 1.5f, 1.0f), GameConsts.TIME_HUD_OBJECTIVE).setOnComplete(()=>{
+			LeanTween.scale(treasureSprite[slot].gameObject, Vector3.one, GameConsts.TIME_HUD_OBJECTIVE);
 		});
 	}
 
 	public void UpdateVisibleAndPosition() {
 		int treasureCount = 0;
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < GameConsts.TREASURE_TYPES; ++i) {
 			if (objectiveChecker.TreasureRequired[i] > 0) {
 				++treasureCount;
 			}
@@ -89,7 +89,7 @@ public class ObjectiveHUDTreasure : MonoBehaviour, IObjectiveHUD {
 			// Visible slots share containerLength evenly and are centred on 0. With length 6 and
 			// two slots, the spacing is 3 and they sit at x = -1.5 and 1.5.
 			float spacing = containerLength / treasureCount;
-			for (int i = 0; i < 3; ++i) {
+			for (int i = 0; i < GameConsts.TREASURE_TYPES; ++i) {
 				if (objectiveChecker.TreasureRequired[i] > 0) {
 					treasureSpriteContainer[i].transform.localPosition = new Vector3(
 						spacing * curCount + spacing / 2.0f - containerLength / 2,

@@ -40,16 +40,16 @@ public class QuickDynamicList : MonoBehaviour {
 		maxVisibleItems = Mathf.CeilToInt(scrollableArea.VisibleAreaLength / itemStride) + 1;
 
 		// create our list storage.
-		float y = 0;
+		float x = 0;
 		for (int itemId = 0; itemId < maxVisibleItems; ++itemId) {
 			tk2dUILayout newListObj = Instantiate(prefabItem) as tk2dUILayout;
 			newListObj.transform.parent = scrollableArea.contentContainer.transform;
-			newListObj.transform.localPosition = new Vector3(y, 0, -1);
+			newListObj.transform.localPosition = new Vector3(x, 0, -1);
 			newListObj.transform.gameObject.SetActive(false);
 			
 			unusedContentItems.Add(newListObj.transform);
 			
-			y += itemStride;
+			x += itemStride;
 		}
 
 		SetItemCount(2);

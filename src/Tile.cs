@@ -608,28 +608,28 @@ public class Tile : MonoBehaviour {
 
 	#region Utility methods
 	// check two tiles color
-	public static bool checkSameColor(Tile tdata1, Tile tdata2) {
-		if (tdata1 == null || tdata2 == null) {
+	public static bool checkSameColor(Tile tile1, Tile tile2) {
+		if (tile1 == null || tile2 == null) {
 			return false;
 		}
 		// Uncoloured and NONE tiles are rejected before the WILDCARD test, so a wildcard matches
 		// only when both tiles are coloured.
-		if (tdata1.isColored == false || tdata2.isColored == false) {
+		if (tile1.isColored == false || tile2.isColored == false) {
 			return false;
 		}
-		if (tdata1.tileData.tileColor == TileData.TileColor.NONE || tdata2.tileData.tileColor == TileData.TileColor.NONE) {
+		if (tile1.tileData.tileColor == TileData.TileColor.NONE || tile2.tileData.tileColor == TileData.TileColor.NONE) {
 			return false;
 		}
-		if (tdata1.tileData.tileColor == TileData.TileColor.WILDCARD || tdata2.tileData.tileColor == TileData.TileColor.WILDCARD) {
+		if (tile1.tileData.tileColor == TileData.TileColor.WILDCARD || tile2.tileData.tileColor == TileData.TileColor.WILDCARD) {
 			return true;
 		}
-		return (tdata1.tileData.tileColor == tdata2.tileData.tileColor);
+		return (tile1.tileData.tileColor == tile2.tileData.tileColor);
 	}
 	// also check three tile color
-	public static bool checkSameColor(Tile tdata1, Tile tdata2, Tile tdata3) {
+	public static bool checkSameColor(Tile tile1, Tile tile2, Tile tile3) {
 		// Every pair must match: RED, WILDCARD, BLUE passes the first check but fails RED against
 		// BLUE.
-		return checkSameColor(tdata1, tdata2) && checkSameColor(tdata1, tdata3) && checkSameColor(tdata3, tdata2);
+		return checkSameColor(tile1, tile2) && checkSameColor(tile1, tile3) && checkSameColor(tile3, tile2);
 	}
 	#endregion
 }

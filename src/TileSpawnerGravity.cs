@@ -121,7 +121,7 @@ public class TileSpawnerGravity : ITileSpawner {
             }
         }
         if(foundSpawn) {
-            int pos_alpha=0;
+            int spawnedCount=0;
             for(int i=drop_src; i<processingGroup.Count; i++) {
                 Grid childGrid = processingGroup[i];
                 // Spawn things
@@ -130,11 +130,11 @@ public class TileSpawnerGravity : ITileSpawner {
                     tile.transform.SetParent(childGrid.transform, false);
                     // Non-container grids are skipped, which lowers this value. For a group of 9
                     // filled from index 0, each tile starts 9 layers away.
-                    int layerHeight = (processingGroup.Count-i+pos_alpha);
+                    int layerHeight = (processingGroup.Count-i+spawnedCount);
                     // Each layer is 1.28 local units, measured against the drop direction. The z
                     // of -0.2 keeps the tile in front of its grid.
                     Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* GameConsts.GRID_SIZE;
-                    tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, -0.2f);
+                    tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, GameConsts.TILE_LOCAL_Z);
                     childGrid.SetTile(tile);
                     tileManager.TileSpawn(tile, null, skipQueued);
                     float timePassed = 0f;
@@ -150,7 +150,7 @@ public class TileSpawnerGravity : ITileSpawner {
                         timePassed += childGrid.MoveTileToCenter(timePassed, Tile.MoveFinishType.BOUNCE);
                     }
                     totalTime = totalTime > timePassed? totalTime : timePassed;
-                    pos_alpha++;
+                    spawnedCount++;
                 }
             }
         }
@@ -177,16 +177,16 @@ public class TileSpawnerGravity : ITileSpawner {
             break;
         }
         if(foundSpawn ||  direction == Grid.Direction.CENTER) {
-            int pos_alpha=0;
+            int spawnedCount=0;
             Grid childGrid = processingGroup[drop_src];
             if (childGrid.isGemContainer && childGrid.GetTile() == null) {
                 // Spawn things
                 Tile tile = ObjectManager.Instance.GetTile();
                 tile.transform.SetParent(childGrid.transform, false);
                 tileManager.TileSpawn(tile, null, false);
-                int layerHeight = (processingGroup.Count-drop_src+pos_alpha);
+                int layerHeight = (processingGroup.Count-drop_src+spawnedCount);
                 Vector2 spawnPos = Grid.GetMapStepWithDirection(opposedDir) *(float)layerHeight* GameConsts.GRID_SIZE;
-                tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, -0.2f);
+                tile.transform.localPosition = new Vector3(spawnPos.x, spawnPos.y, GameConsts.TILE_LOCAL_Z);
                 childGrid.SetTile(tile);
                 childGrid.MoveTileToCenter(0.19f, Tile.MoveFinishType.NO_ACTION);
                 rv = true;
@@ -393,7 +393,7 @@ public class TileSpawnerGravity : ITileSpawner {
                     if(tileData.tileType!=TileData.TileType.NO_INIT_GEM_SLOT) {
                         Tile newTile = ObjectManager.Instance.GetTile();
                         newTile.transform.SetParent(grid.transform, false);
-                        newTile.transform.localPosition = new Vector3(0f,0f,-0.2f);
+                        newTile.transform.localPosition = new Vector3(0f,0f,GameConsts.TILE_LOCAL_Z);
                         newTile.transform.localScale = new Vector3(1f,1f,1f);
                         tileManager.TileSpawn(newTile, tileData);
                         grid.SetTile(newTile);

@@ -27,7 +27,7 @@ public class TimeGem {
 	/// NormalGem.OnClear returns.
 	/// </summary>
 	public static float OnClear(Tile tile) {
-        float timeEffect = 0.3f;
+        float timeEffect = GameConsts.TIME_BREAK_ANIMATION;
         Activate(tile);
         NormalGem.OnClear(tile);
         return timeEffect;

@@ -27,7 +27,7 @@ public class Treasure {
 	/// stays on its grid.
 	/// </summary>
 	public static float OnClear(Tile tile) {
-        float timeEffect = 0.3f;
+        float timeEffect = GameConsts.TIME_BREAK_ANIMATION;
 
         GameObject tileClone = Object.Instantiate(tile.gameObject) as GameObject;
         tileClone.transform.position = tile.transform.position;

@@ -31,7 +31,7 @@ public class VerticalLightningGem {
 	/// Only hides the tile and its enhancer, with no shrink tween, yet still returns 0.3.
 	/// </summary>
 	public static float OnClear(Tile tile) {
-        float timeEffect = 0.3f;
+        float timeEffect = GameConsts.TIME_BREAK_ANIMATION;
         tile.SetTileActive(false);
         tile.SetTileEnhanceActive(false);
         return timeEffect;

@@ -45,10 +45,8 @@ namespace PelleTec {
                     // the image.
                     var texture = new Texture2D (1, 1); 
                     www.LoadImageIntoTexture (texture); 
-                    Sprite s = new Sprite ();
                     // Covers the whole texture, with the pivot at its center.
-                    s = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f)); 
-                    sprite = s;
+                    sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f)); 
                 } else {
                     Debug.Log(www.error);
                 }
