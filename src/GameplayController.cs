@@ -217,8 +217,7 @@ public class GameplayController : MonoBehaviour {
 	}
 
 	public bool UpdateObjectives(bool fakeSwap = false) {
-		bool result = false;
-		result = objectiveManager.UpdateObjectives(fakeSwap);
+		bool result = objectiveManager.UpdateObjectives(fakeSwap);
 		if(objectiveManager.IsFinishedAllObjective()) {
 			mapController.OnObjectiveFinish();
 		}

@@ -346,7 +346,7 @@ public class Grid : MonoBehaviour {
 			// redraws as "Backplane1". At 0 or below, a copy flies to the collect position and the
 			// passive mod is removed.
 			if (gridData.gridPassiveModData > 1) {
-				GameObject clone = CommonEffects.DropClone(passiveModRender.gameObject, Direction.BOTTOM, 2f, 1f, 0f);
+				CommonEffects.DropClone(passiveModRender.gameObject, Direction.BOTTOM, 2f, 1f, 0f);
 			}
 			gridData.gridPassiveModData--;
 			if (gridData.gridPassiveModData <= 0) {

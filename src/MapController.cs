@@ -561,7 +561,7 @@ public class MapController : MonoBehaviour
     {
         // Only the shrink time is returned to the caller.
         float delay = tileSpawner.ShrinkTiles(Grid.Direction.BOTTOM);
-        float spawnDelay = tileSpawner.SpawnTiles(Grid.Direction.BOTTOM);
+        tileSpawner.SpawnTiles(Grid.Direction.BOTTOM);
         return delay;
     }
 
@@ -576,9 +576,8 @@ public class MapController : MonoBehaviour
         // Diagonal slides run before straight drops and spawns. Only the diagonal phase time is
         // returned.
         float diagonalMoveTime = tileSpawner.ShrinkTiles(Grid.Direction.BOTTOM, true);
-        float delay = 0;
-        delay = tileSpawner.ShrinkTiles(Grid.Direction.BOTTOM);
-        delay = tileSpawner.SpawnTiles(Grid.Direction.BOTTOM);
+        tileSpawner.ShrinkTiles(Grid.Direction.BOTTOM);
+        tileSpawner.SpawnTiles(Grid.Direction.BOTTOM);
         return diagonalMoveTime;
     }
 
